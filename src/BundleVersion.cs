@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty subclass that exposes GetVersionName as BundleVersion.GetVersionName.
+/// </summary>
+public class BundleVersion : BundleVersionPlugin{
+
+	public BundleVersion () {}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace LanveBex.Aid
+{
+	public class Aid : AidPlugin
+	{
+	}
+}
