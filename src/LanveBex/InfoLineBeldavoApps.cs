@@ -1,5 +1,4 @@
 using UnityEngine;
-using Json; 
 
 namespace LanveBex {
 	public class InfoLineBeldavoApps : InfoLine  {

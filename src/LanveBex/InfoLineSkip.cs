@@ -1,5 +1,4 @@
 using UnityEngine;
-using Json; 
 using LanveBex.Game;
 
 namespace LanveBex {
@@ -24,7 +23,7 @@ namespace LanveBex {
 				// クリア済みの場合なにもしない
 				return false;
 			}
-			if ( StageDataManager.Instance.GetStageStatus( nextStage ) == StageStatus.Blocked ) {
+			if ( StageDataManager.Instance.GetStageStatus( nextStage ) == StageStatus.Lock ) {
 				// nextステージが開放されていない場合はなにもしない
 				return false;
 			}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Json;
 using LanveBex.Game;
 
 

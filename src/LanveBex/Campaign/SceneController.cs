@@ -52,9 +52,9 @@ namespace LanveBex.Campaign
                     int stageNumber = int.Parse(stage);
 
                     // The page's request is checked again here, so only stages that exist and are
-                    // not Unachieved can be started from it.
+                    // not locked can be started from it.
                     if ((stageNumber >= 1 && stageNumber <= StageDataManager.Instance.GetStageCount()) &&
-                        (StageDataManager.Instance.GetStageStatus(stageNumber) != StageStatus.Unachieved))
+                        (StageDataManager.Instance.GetStageStatus(stageNumber) != StageStatus.Lock))
                     {
                         StageController.ChangeStage(stageNumber);
                         Close();
@@ -79,7 +79,7 @@ namespace LanveBex.Campaign
             foreach (int stage in stages)
             {
                 StageStatus status = StageDataManager.Instance.GetStageStatus(stage);
-                if (stage <= StageDataManager.Instance.GetStageCount() && status != StageStatus.Unachieved)
+                if (stage <= StageDataManager.Instance.GetStageCount() && status != StageStatus.Lock)
                 {
                     playableStages.Add(stage.ToString());
                 }

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace GamePlayer
+{
+	/// <summary>Prints what is shown: the loaded scenes, their texts and buttons, and the cat.</summary>
+	static class Screenshot
+	{
+		public static string PathOf (Transform t)
+		{
+			return t.parent == null ? t.name : PathOf (t.parent) + "/" + t.name;
+		}
+
+		public static void Print ()
+		{
+			Console.WriteLine ("[Screen] scenes: " + string.Join (", ", SceneManager.LoadedScenes));
+			var shown = Engine.Objects.Where (go => go.activeInHierarchy).ToList ();
+			var texts = shown.Select (go => go.GetComponent<Text> ()).Where (t => t != null && t.text.Length > 0);
+			Console.WriteLine ("[Screen] texts: " + string.Join (" | ", texts.Select (t => t.name + " \"" + t.text + "\"")));
+			var buttons = shown.Select (go => go.GetComponent<Button> ()).Where (b => b != null);
+			Console.WriteLine ("[Screen] buttons: " + string.Join (", ", buttons.Select (b => PathOf (b.transform) + (b.enabled && b.interactable ? "" : " (disabled)"))));
+			foreach (var neko in shown.Where (go => go.GetComponent<LanveBex.Neko> () != null && go.transform.parent == null)) {
+				Console.WriteLine ("[Screen] cat at " + neko.transform.position);
+			}
+		}
+	}
+}

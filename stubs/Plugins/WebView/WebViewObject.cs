@@ -1,0 +1,58 @@
+// Stand-in for the unity-webview plugin's WebViewObject: a native web view laid over the game.
+// It reports what it is asked to show under "[WebView]"; the page sends its messages through
+// CallFromJS (here the player does it for the page), which hands them to the Init callback.
+using System;
+using UnityEngine;
+
+public class WebViewObject : MonoBehaviour
+{
+	Action<string> callback;
+	bool transparent;
+	string url;
+	bool visible;
+	int left, top, right, bottom;
+
+	public void Init (Action<string> callback, bool transparent = false)
+	{
+		this.callback = callback;
+		this.transparent = transparent;
+		Debug.Log ("[WebView] init" + (transparent ? " (transparent)" : ""));
+	}
+
+	public void LoadURL (string url)
+	{
+		this.url = url;
+		Debug.Log ("[WebView] load " + url);
+	}
+
+	public void SetMargins (int left, int top, int right, int bottom)
+	{
+		this.left = left;
+		this.top = top;
+		this.right = right;
+		this.bottom = bottom;
+		Debug.Log ("[WebView] margins " + left + "," + top + "," + right + "," + bottom);
+	}
+
+	public void SetVisibility (bool visibility)
+	{
+		visible = visibility;
+		Debug.Log ("[WebView] " + (visibility ? "shown" : "hidden"));
+	}
+
+	/// <summary>A message from the page's script to the game.</summary>
+	public void CallFromJS (string message)
+	{
+		Debug.Log ("[WebView] message " + message);
+		if (callback == null) {
+			Debug.Log ("[WebView] no callback for the message: Init was not called");
+			return;
+		}
+		callback (message);
+	}
+
+	void OnDestroy ()
+	{
+		Debug.Log ("[WebView] closed" + (url == null ? "" : " " + url));
+	}
+}
