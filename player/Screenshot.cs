@@ -15,6 +15,15 @@ namespace GamePlayer
 			return t.parent == null ? t.name : PathOf (t.parent) + "/" + t.name;
 		}
 
+		/// <summary>A button with its label and the marks (bare child objects) it shows.</summary>
+		static string describe (Button b)
+		{
+			var label = b.GetComponentInChildren<Text> ();
+			var marks = b.transform.Cast<Transform> ().Where (t => t.gameObject.activeSelf && t.gameObject.GetComponents<Component> ().Length == 1);
+			return PathOf (b.transform) + (label != null && label.text.Length > 0 ? " \"" + label.text + "\"" : "")
+				+ string.Concat (marks.Select (t => " [" + t.name + "]")) + (b.enabled && b.interactable ? "" : " (disabled)");
+		}
+
 		public static void Print ()
 		{
 			Console.WriteLine ("[Screen] scenes: " + string.Join (", ", SceneManager.LoadedScenes));
@@ -22,7 +31,7 @@ namespace GamePlayer
 			var texts = shown.Select (go => go.GetComponent<Text> ()).Where (t => t != null && t.text.Length > 0);
 			Console.WriteLine ("[Screen] texts: " + string.Join (" | ", texts.Select (t => t.name + " \"" + t.text + "\"")));
 			var buttons = shown.Select (go => go.GetComponent<Button> ()).Where (b => b != null);
-			Console.WriteLine ("[Screen] buttons: " + string.Join (", ", buttons.Select (b => PathOf (b.transform) + (b.enabled && b.interactable ? "" : " (disabled)"))));
+			Console.WriteLine ("[Screen] buttons: " + string.Join (", ", buttons.Select (describe)));
 			foreach (var neko in shown.Where (go => go.GetComponent<LanveBex.Neko> () != null && go.transform.parent == null)) {
 				Console.WriteLine ("[Screen] cat at " + neko.transform.position);
 			}

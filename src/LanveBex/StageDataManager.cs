@@ -67,7 +67,7 @@ namespace LanveBex
             // 7 and 8.
             for (var nextStage = stage + 1; nextStage <= stage + 3; nextStage++)
             {
-                if (nextStage >= GetStageCount())
+                if (nextStage > GetStageCount())
                 {
                     break;
                 }
@@ -309,7 +309,7 @@ namespace LanveBex
                     if (downloaded)
                     {
                         // The old data had savedDict.Count stages, and ClearStage never unlocks
-                        // stages at or past the stage count. So those last clears are re-run
+                        // stages past the stage count. So those last clears are re-run
                         // against the larger data. Example: 10 saved stages and 13 downloaded
                         // gives a check of 8, 9 and 10. If 10 is cleared, 11 to 13 become
                         // unlocked.

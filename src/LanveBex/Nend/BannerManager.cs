@@ -28,6 +28,7 @@ namespace LanveBex.Nend
 
 			GameObject instance = Object.Instantiate (obj) as GameObject;
 			nendAdBanner = instance.GetComponent<NendAdBanner> ();
+			setCallback ();
 
 		}
 

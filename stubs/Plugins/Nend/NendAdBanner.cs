@@ -55,6 +55,12 @@ namespace NendUnityPlugin.AD
 		bool visible = true;
 		bool paused;
 
+		/// <summary>The banner stays on screen across scene loads.</summary>
+		void Awake ()
+		{
+			DontDestroyOnLoad (gameObject);
+		}
+
 		void Start ()
 		{
 			var spot = account.android;
