@@ -20,7 +20,7 @@ namespace GamePlayer
 
 		public static int Main (string[] args)
 		{
-			var server = new DataServer.Server ();
+			var server = new DataServer.Server (Environment.GetEnvironmentVariable ("DATA_SERVER_DIR"));
 			int port = server.Start ();
 			WWW.RedirectHost = WWW.RedirectHost ?? "127.0.0.1:" + port;
 			Screen.SetResolution (1080, 1920, true);

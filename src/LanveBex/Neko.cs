@@ -66,7 +66,7 @@ public class Neko : MonoBehaviour {
     private const float stickDistance = 0.1f;   // 床に吸着する距離
     private const float bodyHeight = 0.2f;      // 当たり判定の球の中心 (足元から)
     private const float bodyRadius = 0.2f;      // 当たり判定の球の半径
-    private const float fallDownY = -0.6f;      // これより下に落ちたら落下
+    private const float fallDownY = -1.5f;      // これより下に落ちたら落下 (最も低い床より下)
     private const float deadY = -3f;            // これより下に落ちたら死亡
     private const float readyTime = 0.5f;       // スタート準備の時間
     private const float warpSpinTime = 1f;      // ワープの回転時間
@@ -165,15 +165,8 @@ public class Neko : MonoBehaviour {
         return grounded;
     }
 
+    /// <summary>The state the Animator was last told to play.</summary>
     public NekoAnimatorState GetAnimatorState () {
-        if (animator != null) {
-            AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(0);
-            foreach (NekoAnimatorState state in Enum.GetValues(typeof(NekoAnimatorState))) {
-                if (info.IsName(state.ToString())) {
-                    return state;
-                }
-            }
-        }
         return animState;
     }
 
@@ -251,9 +244,7 @@ public class Neko : MonoBehaviour {
             groundFloor = null;
             moveState = MoveState.Jump;
             playAnimation(NekoAnimatorState.JUMP);
-            if (AudioManager.Instance != null) {
-                AudioManager.Instance.PlaySE(AudioManager.SE.Jump);
-            }
+            AudioManager.Instance.PlaySE(AudioManager.SE.Jump);
         } else {
             if (hopping) {
                 return;
@@ -328,18 +319,16 @@ public class Neko : MonoBehaviour {
         swingOnFrame = null;
         animTimer = 0f;
         animState = state;
-        if (animator != null) {
-            animator.Play(state.ToString());
-        }
+        animator.Play(state.ToString());
     }
 
     private void updateAnimation () {
         if (swinging) {
-            AnimatorStateInfo info = (animator != null) ? animator.GetCurrentAnimatorStateInfo(0) : new AnimatorStateInfo();
+            AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(0);
             if (swingOnFrame != null && swingOnFrame(info) == false) {
                 swingOnFrame = null;
             }
-            if (animator == null || info.normalizedTime >= 1f) {
+            if (info.normalizedTime >= 1f) {
                 playAnimation(NekoAnimatorState.IDLE);
             }
         }
@@ -505,7 +494,7 @@ public class Neko : MonoBehaviour {
 
     private void moveForward (float dt) {
         Vector3 next = transform.position + Vector3.forward * runSpeed * dt;
-        if (isBlocked(next) == false) {
+        if (isBlocked(next, Vector3.forward) == false) {
             transform.position = next;
         }
     }
@@ -515,7 +504,7 @@ public class Neko : MonoBehaviour {
         float t = Mathf.Clamp01(laneTimer / laneChangeTime);
         Vector3 next = transform.position;
         next.x = Mathf.Lerp(laneFromX, laneToX, t);
-        if (isBlocked(next)) {
+        if (isBlocked(next, new Vector3(laneToX - laneFromX, 0f, 0f))) {
             if (laneReverting) {
                 // 戻る途中でもぶつかったらその場で終える
                 laneChanging = false;
@@ -537,13 +526,14 @@ public class Neko : MonoBehaviour {
 
     /// <summary>
     /// True when the body sphere at the feet position pos touches a wall (a floor whose top is
-    /// above the feet) or an obstacle such as a log. Hits play the hit sound once per contact;
-    /// a new contact in the air also stops the rise.
+    /// above the feet) or an obstacle such as a log, ahead in the direction of the move. Hits
+    /// play the hit sound once per contact; a new contact in the air also stops the rise.
     /// </summary>
-    private bool isBlocked (Vector3 pos) {
+    private bool isBlocked (Vector3 pos, Vector3 direction) {
         bool blocked = false;
         foreach (Collider c in Physics.OverlapSphere(pos + Vector3.up * bodyHeight, bodyRadius)) {
-            if (isSelf(c) || c.gameObject.CompareTag("Coin")) {
+            if (c.gameObject == gameObject || c.gameObject.CompareTag("Coin")
+                || Vector3.Dot(c.bounds.center - transform.position, direction) <= 0f) {
                 continue;
             }
             if (c.gameObject.layer == LayerMask.NameToLayer("Floor") && c.bounds.max.y <= pos.y + 0.005f) {
@@ -554,24 +544,13 @@ public class Neko : MonoBehaviour {
             frameContacts.Add(c);
             if (contacts.Contains(c) == false) {
                 contacts.Add(c);
-                if (AudioManager.Instance != null) {
-                    AudioManager.Instance.PlaySE(AudioManager.SE.Hit);
-                }
+                AudioManager.Instance.PlaySE(AudioManager.SE.Hit);
                 if (grounded == false) {
                     velocityY = Mathf.Min(velocityY, 0f);
                 }
             }
         }
         return blocked;
-    }
-
-    private bool isSelf (Collider c) {
-        for (Transform t = c.transform; t != null; t = t.parent) {
-            if (t == transform) {
-                return true;
-            }
-        }
-        return false;
     }
 
     private void pickUpCoins () {
@@ -581,23 +560,16 @@ public class Neko : MonoBehaviour {
             }
             GameObject coinGO = c.gameObject;
             StageDataManager.Instance.AddCoin(1);
-            if (AudioManager.Instance != null) {
-                AudioManager.Instance.PlaySE(AudioManager.SE.GetItem);
-            }
-            GameObject effectPrefab = Resources.Load<GameObject>("Prefabs/Game/Stage/CoinEffect");
-            if (effectPrefab != null) {
-                GameObject effectGO = (GameObject)Instantiate(effectPrefab, coinGO.transform.position, Quaternion.identity);
-                StartCoroutine(destroyLater(effectGO, coinEffectTime));
-            }
+            AudioManager.Instance.PlaySE(AudioManager.SE.GetItem);
+            GameObject effectGO = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Game/Stage/CoinEffect"), coinGO.transform.position, Quaternion.identity);
+            StartCoroutine(destroyLater(effectGO, coinEffectTime));
             coinGO.SetActive(false);
         }
     }
 
     private IEnumerator destroyLater (GameObject go, float delay) {
         yield return new WaitForSeconds(delay);
-        if (go != null) {
-            Destroy(go);
-        }
+        Destroy(go);
     }
 
     private void checkGoal () {
@@ -625,15 +597,9 @@ public class Neko : MonoBehaviour {
         if (pos.y >= fallDownY || CheckState(new MoveState[] { MoveState.Goal, MoveState.Dead })) {
             return;
         }
-        // 上下する床 (最低 y -1) に乗っている間は落ちていない
-        if (grounded && groundFloor != null && groundFloor.Type == Floor.FloorType.MoveV &&
-            groundFloor.transform.position.y >= -1.01f) {
-            return;
-        }
-
         // ワープ装置の近くならワープ床へ戻す
         Vector3 safe;
-        if (StageController.Instance != null && StageController.Instance.IsSafePosition(pos, out safe) && hasFloorAt(safe)) {
+        if (StageController.Instance.IsSafePosition(pos, out safe) && hasFloorAt(safe)) {
             transform.position = safe + new Vector3(0f, 0.27f, 0f);
             velocityY = 0f;
             laneChanging = false;
