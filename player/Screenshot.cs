@@ -32,8 +32,8 @@ namespace GamePlayer
 			Console.WriteLine ("[Screen] texts: " + string.Join (" | ", texts.Select (t => t.name + " \"" + t.text + "\"")));
 			var buttons = shown.Select (go => go.GetComponent<Button> ()).Where (b => b != null);
 			Console.WriteLine ("[Screen] buttons: " + string.Join (", ", buttons.Select (describe)));
-			foreach (var neko in shown.Where (go => go.GetComponent<LanveBex.Neko> () != null && go.transform.parent == null)) {
-				Console.WriteLine ("[Screen] cat at " + neko.transform.position);
+			foreach (var neko in shown.Select (go => go.GetComponent<LanveBex.Neko> ()).Where (n => n != null && n.name == "Neko")) {
+				Console.WriteLine ("[Screen] cat " + neko.NekoName + " at " + neko.transform.position);
 			}
 		}
 	}
