@@ -36,12 +36,13 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ClearingTheStageBeforeTheLastUnlocksTheLast ()
+		public void CoinsAndClearsSurviveARestartAndClearingTheStageBeforeTheLastUnlocksTheLast ()
 		{
 			var data = PlayerRun.NewDir ();
 			PlayerRun.Play (PlayerRun.ClearStage1, data);
-			var output = PlayerRun.Play ("click StageSelectButton;wait 1;click Button_Stage 4;wait 2;tap 540 960;wait 3.2;tap 800 960;wait 1.6;tap 800 960;wait 1.45;tap 800 960;wait 6;"
+			var output = PlayerRun.Play ("screen;click StageSelectButton;wait 1;click Button_Stage 4;wait 2;tap 540 960;wait 3.2;tap 800 960;wait 1.6;tap 800 960;wait 1.45;tap 800 960;wait 6;"
 				+ "click NextButton;wait 2;click StageSelectButton;wait 1;screen", data);
+			Assert.Contains ("CoinText \"2\"", output.After ("> screen"));
 			Assert.Contains ("[Analytics] event PlayStage/004/Clear", output);
 			Assert.Contains ("Button_Stage \"5\"", output.After ("load StageSelect").After ("load StageSelect"));
 			Assert.DoesNotContain ("Button_Stage \"5\" [Lock]", output.After ("load StageSelect").After ("load StageSelect"));
