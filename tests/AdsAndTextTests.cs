@@ -14,8 +14,8 @@ namespace Tests
 			Assert.Contains ("[Analytics] event AdEvent/Popup/Opening", output);
 			Assert.Contains ("[Analytics] event AdEvent/Popup/Closed", output);
 			Assert.Contains ("[Analytics] event AdEvent/Banner/Loaded/0 {1=android, 2=production}", output);
-			Assert.Contains ("[AdMob] interstitial ca-app-pub-0000000000000000/1111111111 loaded", output);
-			Assert.Contains ("rectangle ca-app-pub-0000000000000000/3333333333 shown", output.After ("> tap 100"));
+			Assert.Contains ("[AdMob] InterstitialAd ca-app-pub-0000000000000000/1111111111 loaded", output);
+			Assert.Contains ("BannerView ca-app-pub-0000000000000000/3333333333 shown", output.After ("> tap 100"));
 			Assert.Contains ("[Nend] banner hidden", output.After ("> click CampaignButton"));
 			Assert.Contains ("[Nend] banner shown", output.After ("> click CloseButton"));
 			Assert.Contains ("TapToStart \"タップしてスタート\"", output);
@@ -28,7 +28,7 @@ namespace Tests
 			Assert.DoesNotContain ("[Nend]", output);
 			Assert.DoesNotContain ("[Aid]", output);
 			Assert.DoesNotContain ("3333333333 shown", output);
-			Assert.Contains ("[AdMob] interstitial ca-app-pub-0000000000000000/2222222222 loaded", output);
+			Assert.Contains ("[AdMob] InterstitialAd ca-app-pub-0000000000000000/2222222222 loaded", output);
 			Assert.Contains ("[Analytics] screen Result {1=android, 2=production}", output);
 			Assert.Contains ("[Audio] SE play Fail", output);
 			Assert.Contains ("TapToStart \"Tap to start\"", output);

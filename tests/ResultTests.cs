@@ -27,9 +27,9 @@ namespace Tests
 			var output = PlayerRun.Play (PlayerRun.ClearStage1 + "click NextButton;wait 2;screen;" + failStage2 + "click NextButton;wait 2;screen");
 			var first = output.After ("> click NextButton");
 			Assert.Contains ("StageText \"STAGE 002\"", first);
-			Assert.DoesNotContain ("interstitial", first.Substring (0, first.IndexOf ("> screen")));
+			Assert.DoesNotContain ("[AdMob] InterstitialAd", first.Substring (0, first.IndexOf ("> screen")));
 			var second = first.After ("PlayStage/002/Fail").After ("> click NextButton");
-			Assert.Contains ("[AdMob] interstitial", second);
+			Assert.Contains ("[AdMob] InterstitialAd ca-app-pub-0000000000000000/2222222222 shown", second);
 			Assert.Contains ("[Analytics] event AdEvent/Interstitial/Closed", second);
 			Assert.Contains ("StageText \"STAGE 002\"", second);
 		}

@@ -12,10 +12,7 @@ public class Background : MonoBehaviour {
 
     public void ChangeSprite (bool extra) {
         string colorName = extra ? extraColorName : getColorName(StageController.GetColorIndex());
-        Image image = GetComponent<Image>();
-        if (image != null) {
-            image.sprite = Resources.Load<Sprite>(spritePathBase + colorName);
-        }
+        GetComponent<Image>().sprite = Resources.Load<Sprite>(spritePathBase + colorName);
     }
 
     // 床プレハブのパス ("Prefabs/Game/Stage/<色>/Floor") から色名を取る

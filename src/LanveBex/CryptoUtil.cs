@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -18,21 +17,8 @@ namespace LanveBex
 		public static byte[] Decrypt (byte[] data, string key, string iv)
 		{
 			using (var aes = Aes.Create ()) {
-				aes.Mode = CipherMode.CBC;
-				aes.Padding = PaddingMode.PKCS7;
 				aes.Key = SHA256.HashData (Encoding.UTF8.GetBytes (key));
-				byte[] ivHash = SHA256.HashData (Encoding.UTF8.GetBytes (iv));
-				byte[] ivBytes = new byte[16];
-				Array.Copy (ivHash, ivBytes, 16);
-				aes.IV = ivBytes;
-
-				using (var decryptor = aes.CreateDecryptor ())
-				using (var input = new MemoryStream (data))
-				using (var crypto = new CryptoStream (input, decryptor, CryptoStreamMode.Read))
-				using (var output = new MemoryStream ()) {
-					crypto.CopyTo (output);
-					return output.ToArray ();
-				}
+				return aes.DecryptCbc (data, SHA256.HashData (Encoding.UTF8.GetBytes (iv)).AsSpan (0, 16), PaddingMode.PKCS7);
 			}
 		}
 	}

@@ -15,10 +15,8 @@ namespace LanveBex
 		public static void SetDebugMenu (bool show)
 		{
 			isShow = show;
-			foreach (var menu in menus.ToArray ()) {
-				if (menu != null) {
-					menu.gameObject.SetActive (show);
-				}
+			foreach (var menu in menus) {
+				menu.gameObject.SetActive (show);
 			}
 		}
 

@@ -27,9 +27,5 @@ public class Marker : MonoBehaviour {
     public void MoveStop () {
         moving = false;
     }
-
-    public bool IsMoving () {
-        return moving;
-    }
 }
 }

@@ -7,34 +7,16 @@ namespace LanveBex {
 /// </summary>
 public class StageButton : MonoBehaviour {
 
-    private int stage;
-
     public void SetStage (int stage) {
-        this.stage = stage;
-
         // ステージ番号
-        Transform textTr = transform.Find("Text");
-        if (textTr != null) {
-            textTr.GetComponent<Text>().text = stage.ToString();
-        }
+        transform.Find("Text").GetComponent<Text>().text = stage.ToString();
 
         StageStatus status = StageDataManager.Instance.GetStageStatus(stage);
 
         // ロック中は選べない
         GetComponent<Button>().interactable = (status != StageStatus.Lock);
-        setChildActive("Lock", status == StageStatus.Lock);
-        setChildActive("Clear", status == StageStatus.Clear);
-    }
-
-    public int GetStage () {
-        return stage;
-    }
-
-    private void setChildActive (string childName, bool active) {
-        Transform child = transform.Find(childName);
-        if (child != null) {
-            child.gameObject.SetActive(active);
-        }
+        transform.Find("Lock").gameObject.SetActive(status == StageStatus.Lock);
+        transform.Find("Clear").gameObject.SetActive(status == StageStatus.Clear);
     }
 }
 }

@@ -55,10 +55,6 @@ namespace UnityEngine
 			return Array.IndexOf (names, name);
 		}
 
-		public static int GetMask (params string[] layerNames)
-		{
-			return layerNames.Aggregate (0, (mask, n) => mask | 1 << NameToLayer (n));
-		}
 	}
 
 	public static class Physics
@@ -146,35 +142,23 @@ namespace UnityEngine
 
 	public struct AnimatorStateInfo
 	{
-		internal string stateName;
 		public float normalizedTime;
-		public float length;
-
-		public bool IsName (string name) { return stateName == name; }
 	}
 
-	/// <summary>Every state plays a blank clip of stateLength seconds on scaled time; normalizedTime
-	/// keeps counting past 1 as a looping state does.</summary>
+	/// <summary>Every state plays a blank clip of one second on scaled time; normalizedTime keeps
+	/// counting past 1 as a looping state does.</summary>
 	public class Animator : Behaviour
 	{
-		[SerializeField] public float stateLength = 1f;
-		public float speed = 1f;
-		string state = "Idle";
 		float startTime;
 
 		public void Play (string stateName)
 		{
-			state = stateName;
 			startTime = Time.time;
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo (int layerIndex)
 		{
-			return new AnimatorStateInfo {
-				stateName = state,
-				length = stateLength,
-				normalizedTime = (Time.time - startTime) * speed / stateLength
-			};
+			return new AnimatorStateInfo { normalizedTime = Time.time - startTime };
 		}
 	}
 
@@ -192,23 +176,19 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool isPlaying { get; private set; }
 
 		public void Play ()
 		{
-			isPlaying = true;
 			Debug.Log ("[Audio] " + name + " play " + (clip == null ? "(none)" : clip.name) + (volume < 1 ? " volume " + volume : ""));
 		}
 
 		public void Pause ()
 		{
-			isPlaying = false;
 			Debug.Log ("[Audio] " + name + " pause");
 		}
 
 		public void Stop ()
 		{
-			isPlaying = false;
 			Debug.Log ("[Audio] " + name + " stop");
 		}
 	}

@@ -239,7 +239,6 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Infinity = float.PositiveInfinity;
 
 		public static float Abs (float f) { return Math.Abs (f); }
 		public static int Abs (int i) { return Math.Abs (i); }
@@ -249,7 +248,6 @@ namespace UnityEngine
 		public static int Max (int a, int b) { return a > b ? a : b; }
 		public static float Sign (float f) { return f >= 0 ? 1f : -1f; }
 		public static float Sqrt (float f) { return (float)Math.Sqrt (f); }
-		public static float Sin (float f) { return (float)Math.Sin (f); }
 		public static float Round (float f) { return (float)Math.Round (f, MidpointRounding.ToEven); }
 		public static int RoundToInt (float f) { return (int)Math.Round (f, MidpointRounding.ToEven); }
 		public static float Floor (float f) { return (float)Math.Floor (f); }
@@ -259,16 +257,9 @@ namespace UnityEngine
 		public static float Clamp01 (float v) { return Clamp (v, 0, 1); }
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01 (t); }
 		public static float Repeat (float t, float length) { return Clamp (t - Floor (t / length) * length, 0, length); }
-		public static float MoveTowards (float current, float target, float maxDelta)
-		{
-			if (Abs (target - current) <= maxDelta) {
-				return target;
-			}
-			return current + Sign (target - current) * maxDelta;
-		}
 	}
 
-	/// <summary>Seedable: RANDOM_SEED or InitState fixes the sequence.</summary>
+	/// <summary>Seedable: RANDOM_SEED fixes the sequence.</summary>
 	public static class Random
 	{
 		static System.Random random = createRandom ();
@@ -278,11 +269,6 @@ namespace UnityEngine
 			int seed;
 			var setting = Environment.GetEnvironmentVariable ("RANDOM_SEED");
 			return int.TryParse (setting, out seed) ? new System.Random (seed) : new System.Random ();
-		}
-
-		public static void InitState (int seed)
-		{
-			random = new System.Random (seed);
 		}
 
 		/// <summary>The max is exclusive for ints, as in the engine.</summary>
@@ -295,7 +281,5 @@ namespace UnityEngine
 		{
 			return min + (float)random.NextDouble () * (max - min);
 		}
-
-		public static float value { get { return (float)random.NextDouble (); } }
 	}
 }

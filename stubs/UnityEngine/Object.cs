@@ -138,13 +138,6 @@ namespace UnityEngine
 			}
 		}
 
-		public GameObject (string name, params Type[] types) : this (name)
-		{
-			foreach (var t in types) {
-				AddComponent (t);
-			}
-		}
-
 		public Transform transform { get { return transformField; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
@@ -210,11 +203,6 @@ namespace UnityEngine
 				}
 			}
 			return default(T);
-		}
-
-		public Component GetComponent (Type type)
-		{
-			return components.FirstOrDefault (c => type.IsInstanceOfType (c) && !c.destroyed);
 		}
 
 		public T[] GetComponents<T> ()
@@ -302,10 +290,6 @@ namespace UnityEngine
 			return gameObject.GetComponentInChildren<T> ();
 		}
 
-		public void SendMessage (string methodName, object value = null)
-		{
-			gameObject.SendMessage (methodName, value);
-		}
 	}
 
 	public class Behaviour : Component
@@ -317,7 +301,7 @@ namespace UnityEngine
 			set { m_Enabled = value; }
 		}
 
-		public bool isActiveAndEnabled {
+		internal bool isActiveAndEnabled {
 			get { return m_Enabled && gameObject.activeInHierarchy; }
 		}
 	}
@@ -330,13 +314,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine (IEnumerator routine)
 		{
 			return Engine.StartCoroutine (this, routine);
-		}
-
-		public void StopAllCoroutines ()
-		{
-			foreach (var c in Engine.coroutines.Where (c => c.owner == this)) {
-				c.done = true;
-			}
 		}
 	}
 

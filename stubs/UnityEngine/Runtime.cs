@@ -42,14 +42,12 @@ namespace UnityEngine
 	public static class Input
 	{
 		static HashSet<KeyCode> keysDown = new HashSet<KeyCode> ();
-		static bool mouseDown, mouseUp, mouseHeld;
+		static bool mouseDown;
 
 		public static Vector3 mousePosition { get; set; }
 
 		public static bool GetKeyDown (KeyCode key) { return keysDown.Contains (key); }
 		public static bool GetMouseButtonDown (int button) { return button == 0 && mouseDown; }
-		public static bool GetMouseButtonUp (int button) { return button == 0 && mouseUp; }
-		public static bool GetMouseButton (int button) { return button == 0 && mouseHeld; }
 
 		public static void PressKey (KeyCode key)
 		{
@@ -59,20 +57,18 @@ namespace UnityEngine
 		public static void Press (Vector3 position)
 		{
 			mousePosition = position;
-			mouseDown = mouseHeld = true;
+			mouseDown = true;
 		}
 
 		public static void Release (Vector3 position)
 		{
 			mousePosition = position;
-			mouseUp = true;
-			mouseHeld = false;
 		}
 
 		internal static void EndFrame ()
 		{
 			keysDown.Clear ();
-			mouseDown = mouseUp = false;
+			mouseDown = false;
 		}
 	}
 
@@ -105,7 +101,6 @@ namespace UnityEngine
 		/// <summary>GAME_DATA_DIR sets it.</summary>
 		public static string persistentDataPath = Environment.GetEnvironmentVariable ("GAME_DATA_DIR")
 			?? Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData), "game-player");
-		public static readonly List<string> OpenedUrls = new List<string> ();
 		public static bool isQuitting { get; private set; }
 
 		static SystemLanguage setting (string name, SystemLanguage fallback)
@@ -116,7 +111,6 @@ namespace UnityEngine
 
 		public static void OpenURL (string url)
 		{
-			OpenedUrls.Add (url);
 			Debug.Log ("[OpenURL] " + url);
 		}
 
@@ -139,11 +133,6 @@ namespace UnityEngine
 		{
 			Messages.Add (message.ToString ());
 			Console.WriteLine (message);
-		}
-
-		public static void LogWarning (object message)
-		{
-			Console.WriteLine ("Warning: " + message);
 		}
 
 		public static void LogError (object message)

@@ -49,13 +49,6 @@ namespace UnityEngine
 			get { return parentField == null ? this : parentField.root; }
 		}
 
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild (int index)
-		{
-			return children [index];
-		}
-
 		public Vector3 position {
 			get { return parentField == null ? localPosition : parentField.TransformPoint (localPosition); }
 			set { localPosition = parentField == null ? value : parentField.InverseTransformPoint (value); }
@@ -75,14 +68,8 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler (value); }
 		}
 
-		public Vector3 localEulerAngles {
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler (value); }
-		}
-
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint (Vector3 p)
 		{
@@ -130,9 +117,9 @@ namespace UnityEngine
 			}
 		}
 
-		public void Translate (Vector3 translation, Space relativeTo = Space.Self)
+		public void Translate (Vector3 translation)
 		{
-			position += relativeTo == Space.Self ? rotation * translation : translation;
+			position += rotation * translation;
 		}
 
 		public void Translate (float x, float y, float z)

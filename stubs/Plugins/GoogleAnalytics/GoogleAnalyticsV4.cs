@@ -24,18 +24,17 @@ public class GoogleAnalyticsV4
 
 	public void LogScreen (AppViewHitBuilder builder)
 	{
-		send ("screen " + builder.GetScreenName () + dimensions (builder.GetCustomDimensions ()));
+		send ("screen " + builder.screenName + builder.Dimensions);
 	}
 
 	public void LogEvent (EventHitBuilder builder)
 	{
-		send ("event " + eventParts (builder.GetEventCategory (), builder.GetEventAction (), builder.GetEventLabel (), builder.GetEventValue ())
-			+ dimensions (builder.GetCustomDimensions ()));
+		LogEvent (builder.category, builder.action, builder.label, builder.value, builder.Dimensions);
 	}
 
-	public void LogEvent (string eventCategory, string eventAction, string eventLabel, long value)
+	public void LogEvent (string eventCategory, string eventAction, string eventLabel, long value, string dimensions = "")
 	{
-		send ("event " + eventParts (eventCategory, eventAction, eventLabel, value));
+		send ("event " + string.Join ("/", new[] { eventCategory, eventAction, eventLabel, value.ToString () }.Where (p => p != null)) + dimensions);
 	}
 
 	void send (string hit)
@@ -43,109 +42,61 @@ public class GoogleAnalyticsV4
 		Hits.Add (hit);
 		Debug.Log ("[Analytics] " + hit);
 	}
+}
 
-	static string eventParts (string category, string action, string label, long value)
+/// <summary>Custom dimensions, which every kind of hit can carry.</summary>
+public class HitBuilder<T> where T : HitBuilder<T>
+{
+	readonly SortedDictionary<int, string> customDimensions = new SortedDictionary<int, string> ();
+
+	public T SetCustomDimension (int dimensionNumber, string value)
 	{
-		return string.Join ("/", new[] { category, action, label, value.ToString () }.Where (p => p != null));
+		customDimensions [dimensionNumber] = value;
+		return (T)this;
 	}
 
-	static string dimensions (SortedDictionary<int, string> values)
-	{
-		if (values.Count == 0) {
-			return "";
-		}
-		return " {" + string.Join (", ", values.Select (p => p.Key + "=" + p.Value)) + "}";
+	internal string Dimensions {
+		get { return customDimensions.Count == 0 ? "" : " {" + string.Join (", ", customDimensions.Select (p => p.Key + "=" + p.Value)) + "}"; }
 	}
 }
 
-public class AppViewHitBuilder
+public class AppViewHitBuilder : HitBuilder<AppViewHitBuilder>
 {
-	string screenName;
-	readonly SortedDictionary<int, string> customDimensions = new SortedDictionary<int, string> ();
+	internal string screenName;
 
 	public AppViewHitBuilder SetScreenName (string screenName)
 	{
 		this.screenName = screenName;
 		return this;
 	}
-
-	internal string GetScreenName ()
-	{
-		return screenName;
-	}
-
-	public AppViewHitBuilder SetCustomDimension (int dimensionNumber, string value)
-	{
-		customDimensions [dimensionNumber] = value;
-		return this;
-	}
-
-	internal SortedDictionary<int, string> GetCustomDimensions ()
-	{
-		return customDimensions;
-	}
 }
 
-public class EventHitBuilder
+public class EventHitBuilder : HitBuilder<EventHitBuilder>
 {
-	string eventCategory;
-	string eventAction;
-	string eventLabel;
-	long eventValue;
-	readonly SortedDictionary<int, string> customDimensions = new SortedDictionary<int, string> ();
+	internal string category, action, label;
+	internal long value;
 
 	public EventHitBuilder SetEventCategory (string eventCategory)
 	{
-		this.eventCategory = eventCategory;
+		category = eventCategory;
 		return this;
-	}
-
-	internal string GetEventCategory ()
-	{
-		return eventCategory;
 	}
 
 	public EventHitBuilder SetEventAction (string eventAction)
 	{
-		this.eventAction = eventAction;
+		action = eventAction;
 		return this;
-	}
-
-	internal string GetEventAction ()
-	{
-		return eventAction;
 	}
 
 	public EventHitBuilder SetEventLabel (string eventLabel)
 	{
-		this.eventLabel = eventLabel;
+		label = eventLabel;
 		return this;
-	}
-
-	internal string GetEventLabel ()
-	{
-		return eventLabel;
 	}
 
 	public EventHitBuilder SetEventValue (long eventValue)
 	{
-		this.eventValue = eventValue;
+		value = eventValue;
 		return this;
-	}
-
-	internal long GetEventValue ()
-	{
-		return eventValue;
-	}
-
-	public EventHitBuilder SetCustomDimension (int dimensionNumber, string value)
-	{
-		customDimensions [dimensionNumber] = value;
-		return this;
-	}
-
-	internal SortedDictionary<int, string> GetCustomDimensions ()
-	{
-		return customDimensions;
 	}
 }

@@ -8,10 +8,6 @@ namespace GoogleMobileAds.Api
 {
 	public class AdRequest
 	{
-		AdRequest ()
-		{
-		}
-
 		public class Builder
 		{
 			public AdRequest Build ()
@@ -33,11 +29,6 @@ namespace GoogleMobileAds.Api
 			Width = width;
 			Height = height;
 		}
-
-		public override string ToString ()
-		{
-			return Width + "x" + Height;
-		}
 	}
 
 	public class AdMargin
@@ -54,11 +45,6 @@ namespace GoogleMobileAds.Api
 			Right = right;
 			Bottom = bottom;
 		}
-
-		public override string ToString ()
-		{
-			return Left + "/" + Top + "/" + Right + "/" + Bottom;
-		}
 	}
 
 	public class AdFailedToLoadEventArgs : EventArgs
@@ -66,12 +52,11 @@ namespace GoogleMobileAds.Api
 		public string Message { get; set; }
 	}
 
-	/// <summary>Loading makes it ready; showing uses it up, so a new one has to be loaded.</summary>
-	public class InterstitialAd
+	/// <summary>The events and the load the two kinds of ad share.</summary>
+	public abstract class Ad
 	{
-		readonly string adUnitId;
-		bool loaded;
-		bool destroyed;
+		protected readonly string adUnitId;
+		protected bool loaded;
 
 		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -79,153 +64,84 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<EventArgs> OnAdClosed;
 		public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-		public InterstitialAd (string adUnitId)
+		protected Ad (string adUnitId)
 		{
 			this.adUnitId = adUnitId;
 		}
 
+		protected void report (string what)
+		{
+			Debug.Log ("[AdMob] " + GetType ().Name + " " + adUnitId + " " + what);
+		}
+
 		public void LoadAd (AdRequest request)
 		{
-			if (destroyed) {
-				Debug.Log ("[AdMob] interstitial " + adUnitId + " is destroyed and cannot load");
-				return;
+			loaded = !string.IsNullOrEmpty (adUnitId);
+			report (loaded ? "loaded" : "failed to load: no ad unit id");
+			if (loaded && OnAdLoaded != null) {
+				OnAdLoaded (this, EventArgs.Empty);
+			} else if (!loaded && OnAdFailedToLoad != null) {
+				OnAdFailedToLoad (this, new AdFailedToLoadEventArgs { Message = "no ad unit id" });
 			}
-			if (string.IsNullOrEmpty (adUnitId)) {
-				loaded = false;
-				Debug.Log ("[AdMob] interstitial failed to load: no ad unit id");
-				raise (OnAdFailedToLoad, new AdFailedToLoadEventArgs { Message = "Invalid ad unit id" });
-				return;
+		}
+
+		/// <summary>The ad opens and the user closes it at once.</summary>
+		protected void openAndClose ()
+		{
+			report ("shown");
+			if (OnAdOpening != null) {
+				OnAdOpening (this, EventArgs.Empty);
 			}
-			loaded = true;
-			Debug.Log ("[AdMob] interstitial " + adUnitId + " loaded");
-			raise (OnAdLoaded, EventArgs.Empty);
+			report ("closed");
+			if (OnAdClosed != null) {
+				OnAdClosed (this, EventArgs.Empty);
+			}
+		}
+
+		public void Destroy ()
+		{
+			loaded = false;
+			report ("destroyed");
+		}
+	}
+
+	/// <summary>Showing uses it up, so a new one has to be loaded.</summary>
+	public class InterstitialAd : Ad
+	{
+		public InterstitialAd (string adUnitId) : base (adUnitId)
+		{
 		}
 
 		public bool IsLoaded ()
 		{
-			return loaded && !destroyed;
+			return loaded;
 		}
 
 		public void Show ()
 		{
-			if (!IsLoaded ()) {
-				Debug.Log ("[AdMob] interstitial " + adUnitId + " is not loaded and cannot show");
-				return;
-			}
-			loaded = false;
-			Debug.Log ("[AdMob] interstitial " + adUnitId + " shown");
-			raise (OnAdOpening, EventArgs.Empty);
-			Debug.Log ("[AdMob] interstitial " + adUnitId + " closed");
-			raise (OnAdClosed, EventArgs.Empty);
-		}
-
-		public void Destroy ()
-		{
-			if (destroyed) {
-				return;
-			}
-			destroyed = true;
-			loaded = false;
-			Debug.Log ("[AdMob] interstitial " + adUnitId + " destroyed");
-		}
-
-		void raise<T> (EventHandler<T> handler, T args)
-		{
-			if (handler != null) {
-				handler (this, args);
+			if (loaded) {
+				loaded = false;
+				openAndClose ();
 			}
 		}
 	}
 
-	/// <summary>A view of the given size at a screen position. It is visible until hidden; a loaded
-	/// view is on screen while visible. A medium rectangle reports as "rectangle", others as
-	/// "banner".</summary>
-	public class BannerView
+	/// <summary>A view of the given size at a screen position, on screen while shown.</summary>
+	public class BannerView : Ad
 	{
-		readonly string adUnitId;
-		readonly AdSize size;
-		readonly AdPosition position;
-		readonly AdMargin margin;
-		bool loaded;
-		bool visible = true;
-		bool destroyed;
-
-		public event EventHandler<EventArgs> OnAdLoaded;
-		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-		public event EventHandler<EventArgs> OnAdOpening;
-		public event EventHandler<EventArgs> OnAdClosed;
-		public event EventHandler<EventArgs> OnAdLeavingApplication;
-
-		public BannerView (string adUnitId, AdSize size, AdPosition position, AdMargin margin)
+		public BannerView (string adUnitId, AdSize size, AdPosition position, AdMargin margin) : base (adUnitId)
 		{
-			this.adUnitId = adUnitId;
-			this.size = size;
-			this.position = position;
-			this.margin = margin;
-		}
-
-		string kind {
-			get {
-				return size != null && size.Width == AdSize.MediumRectangle.Width && size.Height == AdSize.MediumRectangle.Height
-					? "rectangle" : "banner";
-			}
-		}
-
-		public void LoadAd (AdRequest request)
-		{
-			if (destroyed) {
-				Debug.Log ("[AdMob] " + kind + " " + adUnitId + " is destroyed and cannot load");
-				return;
-			}
-			if (string.IsNullOrEmpty (adUnitId)) {
-				loaded = false;
-				Debug.Log ("[AdMob] " + kind + " failed to load: no ad unit id");
-				raise (OnAdFailedToLoad, new AdFailedToLoadEventArgs { Message = "Invalid ad unit id" });
-				return;
-			}
-			loaded = true;
-			Debug.Log ("[AdMob] " + kind + " " + adUnitId + " loaded (" + size + " at " + position
-				+ (margin == null ? "" : ", margin " + margin) + ")" + (visible ? "" : ", hidden"));
-			raise (OnAdLoaded, EventArgs.Empty);
-			if (visible) {
-				Debug.Log ("[AdMob] " + kind + " " + adUnitId + " shown");
-			}
+			report (size.Width + "x" + size.Height + " at " + position + ", bottom margin " + margin.Bottom);
 		}
 
 		public void Show ()
 		{
-			if (destroyed) {
-				return;
-			}
-			visible = true;
-			Debug.Log ("[AdMob] " + kind + " " + adUnitId + (loaded ? " shown" : " will show once loaded"));
+			report ("shown");
 		}
 
 		public void Hide ()
 		{
-			if (destroyed) {
-				return;
-			}
-			visible = false;
-			Debug.Log ("[AdMob] " + kind + " " + adUnitId + " hidden");
-		}
-
-		public void Destroy ()
-		{
-			if (destroyed) {
-				return;
-			}
-			destroyed = true;
-			loaded = false;
-			visible = false;
-			Debug.Log ("[AdMob] " + kind + " " + adUnitId + " destroyed");
-		}
-
-		void raise<T> (EventHandler<T> handler, T args)
-		{
-			if (handler != null) {
-				handler (this, args);
-			}
+			report ("hidden");
 		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Google Play Games plugin: PlayGamesPlatform is the engine's local social
 // platform (sign-in at once, scores and achievements kept in memory) under the name "PlayGames".
-// InitializeInstance makes the platform once with its configuration and Activate makes it
+// InitializeInstance makes the platform once and Activate makes it
 // Social.Active; both report what they changed and do nothing when it is already so.
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -11,13 +11,6 @@ namespace GooglePlayGames
 	public class PlayGamesPlatform : Local
 	{
 		static PlayGamesPlatform instance;
-
-		readonly PlayGamesClientConfiguration configuration;
-
-		PlayGamesPlatform (PlayGamesClientConfiguration configuration)
-		{
-			this.configuration = configuration;
-		}
 
 		public static PlayGamesPlatform Instance {
 			get { return instance; }
@@ -33,12 +26,11 @@ namespace GooglePlayGames
 			if (instance != null) {
 				return;
 			}
-			instance = new PlayGamesPlatform (configuration ?? new PlayGamesClientConfiguration.Builder ().Build ());
+			instance = new PlayGamesPlatform ();
 			Debug.Log ("[PlayGames] initialized");
 		}
 
-		/// <summary>Makes the platform Social.Active, making it with the default configuration if
-		/// InitializeInstance was not called.</summary>
+		/// <summary>Makes the platform Social.Active, making it if InitializeInstance was not called.</summary>
 		public static PlayGamesPlatform Activate ()
 		{
 			InitializeInstance (null);

@@ -15,8 +15,7 @@ namespace Kayac.Lobi.SDK
 {
 	/// <summary>
 	/// A capture runs from StartCapturing to StopCapturing; while it is paused, the frames are not
-	/// counted. A capture stays IsCapturing while paused. A new StartCapturing drops the last
-	/// capture.
+	/// counted. A new StartCapturing drops the last capture.
 	/// </summary>
 	public static class Recorder
 	{
@@ -41,10 +40,6 @@ namespace Kayac.Lobi.SDK
 		static int stretchStart;
 
 		static string path { get { return Path.Combine (Application.persistentDataPath, "replays.json"); } }
-
-		public static bool IsCapturing {
-			get { return capturing; }
-		}
 
 		/// <summary>Frames captured in the current capture or, once it is stopped, the last one.</summary>
 		public static int CapturedFrames {
@@ -142,12 +137,7 @@ namespace Kayac.Lobi.SDK
 			if (!File.Exists (path)) {
 				return new List<ReplayPost> ();
 			}
-			try {
-				return JsonSerializer.Deserialize<List<ReplayPost>> (File.ReadAllText (path)) ?? new List<ReplayPost> ();
-			} catch (JsonException e) {
-				Debug.Log ("[Rec] replays.json is unreadable and starts anew: " + e.Message);
-				return new List<ReplayPost> ();
-			}
+			return JsonSerializer.Deserialize<List<ReplayPost>> (File.ReadAllText (path));
 		}
 
 		static string format (float score)

@@ -7,15 +7,11 @@ using UnityEngine;
 public class WebViewObject : MonoBehaviour
 {
 	Action<string> callback;
-	bool transparent;
 	string url;
-	bool visible;
-	int left, top, right, bottom;
 
 	public void Init (Action<string> callback, bool transparent = false)
 	{
 		this.callback = callback;
-		this.transparent = transparent;
 		Debug.Log ("[WebView] init" + (transparent ? " (transparent)" : ""));
 	}
 
@@ -27,16 +23,11 @@ public class WebViewObject : MonoBehaviour
 
 	public void SetMargins (int left, int top, int right, int bottom)
 	{
-		this.left = left;
-		this.top = top;
-		this.right = right;
-		this.bottom = bottom;
 		Debug.Log ("[WebView] margins " + left + "," + top + "," + right + "," + bottom);
 	}
 
 	public void SetVisibility (bool visibility)
 	{
-		visible = visibility;
 		Debug.Log ("[WebView] " + (visibility ? "shown" : "hidden"));
 	}
 
@@ -44,10 +35,6 @@ public class WebViewObject : MonoBehaviour
 	public void CallFromJS (string message)
 	{
 		Debug.Log ("[WebView] message " + message);
-		if (callback == null) {
-			Debug.Log ("[WebView] no callback for the message: Init was not called");
-			return;
-		}
 		callback (message);
 	}
 
