@@ -36,6 +36,25 @@ namespace Tests
 		}
 
 		[Fact]
+		public void StagesArePagedByThirty ()
+		{
+			var many = PlayerRun.ServerData (stages: s => {
+				for (int i = 6; i <= 35; i++) {
+					s [i.ToString ()] = s ["1"].DeepClone ();
+				}
+			});
+			var output = PlayerRun.Play ("click StageSelectButton;wait 1;screen;click NextButton;screen;click PrevButton;screen", serverData: many);
+			Assert.Contains ("PageText \"1/2\"", output);
+			Assert.Contains ("Canvas_StageSelect/PrevButton (disabled)", output);
+			var second = output.After ("> click NextButton");
+			Assert.Contains ("PageText \"2/2\"", second);
+			Assert.Contains ("Button_Stage \"35\" [Lock] (disabled)", second);
+			Assert.DoesNotContain ("Button_Stage \"30\"", second.Split ("> click PrevButton") [0]);
+			Assert.Contains ("Canvas_StageSelect/NextButton (disabled)", second);
+			Assert.Contains ("PageText \"1/2\"", output.After ("> click PrevButton"));
+		}
+
+		[Fact]
 		public void CoinsAndClearsSurviveARestartAndClearingTheStageBeforeTheLastUnlocksTheLast ()
 		{
 			var data = PlayerRun.NewDir ();

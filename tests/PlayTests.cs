@@ -1,3 +1,5 @@
+using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Tests
@@ -18,13 +20,25 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AFallEndsTheRunOnceAndCountsAsAFail ()
+		public void AFallEndsTheRunOnceCountsAsAFailAndKeepsHowFarTheCatGot ()
 		{
-			var output = PlayerRun.Play (PlayerRun.FailStage1 + "wait 3;screen");
+			var data = PlayerRun.NewDir ();
+			var output = PlayerRun.Play (PlayerRun.FailStage1 + "wait 3;screen", data);
 			Assert.Contains ("[Audio] SE play Fail", output);
 			Assert.Equal (2, output.Split ("[Scene] load Game_Result").Length);
 			Assert.Contains ("[Analytics] event PlayStage/001/Fail/0", output);
 			Assert.Contains ("Fail \"Failed...\"", output);
+			var saved = JsonNode.Parse (File.ReadAllText (Path.Combine (data, "playerprefs.json")));
+			Assert.InRange ((double)JsonNode.Parse ((string)saved ["PinProgress"]) ["1"], 0.1, 0.9);
+			Assert.Equal (1, (int)JsonNode.Parse ((string)saved ["StageFailCount"]) ["1"]);
+		}
+
+		[Fact]
+		public void FloorsFallBehindTheMarkerUnderACatHeldUpByALog ()
+		{
+			var output = PlayerRun.Play ("tap 540 960;wait 9");
+			Assert.Contains ("[Audio] SE play Hit", output);
+			Assert.Contains ("[Analytics] event PlayStage/001/Fail/0", output);
 		}
 
 		[Fact]
