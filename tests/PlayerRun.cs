@@ -13,11 +13,16 @@ namespace Tests
 		/// <summary>Changes to the left lane, which has a gap.</summary>
 		public const string FailStage1 = "tap 540 960;wait 1;tap 100 960;wait 5;";
 
+		static readonly string root = Path.Combine (Path.GetTempPath (), "game-tests-" + Environment.ProcessId);
+
+		static PlayerRun ()
+		{
+			AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete (root, true);
+		}
+
 		public static string NewDir ()
 		{
-			var dir = Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N"));
-			Directory.CreateDirectory (dir);
-			return dir;
+			return Directory.CreateDirectory (Path.Combine (root, Guid.NewGuid ().ToString ("N"))).FullName;
 		}
 
 		/// <summary>A copy of the served data with the properties, stages and versions changed.</summary>
