@@ -21,14 +21,9 @@ namespace LanveBex
 			get {
 				var dimensions = new Dictionary<int, string> ();
 				var source = GetData<Dictionary<string, object>> ("dimensions");
-				if (source == null) {
-					return dimensions;
-				}
-				foreach (var pair in source) {
-					int index;
-					// Keys that are not whole numbers and null values are skipped.
-					if (int.TryParse (pair.Key, NumberStyles.Integer, CultureInfo.InvariantCulture, out index) && pair.Value != null) {
-						dimensions [index] = Convert.ToString (pair.Value, CultureInfo.InvariantCulture);
+				if (source != null) {
+					foreach (var pair in source) {
+						dimensions [int.Parse (pair.Key)] = pair.Value.ToString ();
 					}
 				}
 				return dimensions;
