@@ -22,6 +22,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheRemoteFlagsTurnTheBannerAndRectangleOff ()
+		{
+			var off = PlayerRun.ServerData (properties: p => {
+				p ["enable_banner_ads"] = false;
+				p ["enable_rectangle_ads"] = false;
+			});
+			var output = PlayerRun.Play (round, language: "Japanese", serverData: off);
+			Assert.DoesNotContain ("[Nend]", output);
+			Assert.DoesNotContain ("3333333333 shown", output);
+			Assert.Contains ("[Analytics] event AdEvent/Popup/Opening", output);
+		}
+
+		[Fact]
 		public void InEnglishOnlyTheInterstitialLoadsAndLabelsAreEnglish ()
 		{
 			var output = PlayerRun.Play (round);

@@ -104,16 +104,21 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheIdlePresentButtonGivesCoins ()
+		public void TheIdlePresentButtonGivesCoinsAndWhileItWaitsThePickFallsBackToAnother ()
 		{
 			var only = PlayerRun.ServerData (properties: p => {
+				var present = p ["idle_animation"] ["present"].DeepClone ();
+				present ["ratio"] = 1000;
 				p ["idle_animation_interval"] = 2.0;
-				p ["idle_animation"] = new JsonObject { ["present"] = p ["idle_animation"] ["present"].DeepClone () };
+				p ["idle_animation"] = new JsonObject { ["present"] = present, ["dance"] = new JsonObject { ["ratio"] = 1 }, ["lie"] = new JsonObject { ["ratio"] = 0 } };
 			});
-			var output = PlayerRun.Play ("wait 5;click SwingButton;wait 1;screen", serverData: only);
+			var output = PlayerRun.Play ("wait 7;click SwingButton;wait 1;screen;wait 6", serverData: only);
 			Assert.Contains ("[Analytics] event ShowIdleAnimation/Present", output);
 			Assert.Contains ("[Analytics] event Present/IdleAnimation", output);
 			Assert.Contains ("CoinText \"3\"", output);
+			Assert.Contains ("ShowIdleAnimation/Dance", output.After ("> click SwingButton"));
+			Assert.DoesNotContain ("ShowIdleAnimation/Present", output.After ("> click SwingButton"));
+			Assert.DoesNotContain ("ShowIdleAnimation/Lie", output);
 		}
 	}
 }

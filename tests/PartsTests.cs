@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using LanveBex;
 using Nex8Tracking;
 using UnityEngine;
@@ -12,10 +13,12 @@ namespace Tests
 	/// <summary>Single parts in this process, driven a frame at a time through the engine stand-in.</summary>
 	public class PartsTests
 	{
+		static readonly string served = PlayerRun.ServerData ();
+
 		static PartsTests ()
 		{
 			Application.persistentDataPath = PlayerRun.NewDir ();
-			WWW.RedirectHost = "127.0.0.1:" + new DataServer.Server ().Start ();
+			WWW.RedirectHost = "127.0.0.1:" + new DataServer.Server (served).Start ();
 		}
 
 		static void frames (int count)
@@ -81,6 +84,42 @@ namespace Tests
 			frames (2);
 			Assert.Equal (1, JsonUtility.FromJson<Versions> (versions).stage_data);
 			Assert.IsType<List<object>> (((Dictionary<string, object>)MiniJSON.Json.Deserialize (stages)) ["1"]);
+		}
+
+		[Fact]
+		public void AMissingOrUnreadableDownloadIsRetriedUntilItLoads ()
+		{
+			var file = Path.Combine (served, "properties.json");
+			var text = File.ReadAllText (file);
+			File.Delete (file);
+			bool loaded = false;
+			Properties.LoadData (() => loaded = true);
+			frames (60);
+			File.WriteAllText (file, "{\"interstitial_interval\": ");
+			frames (130);
+			Assert.False (loaded);
+			File.WriteAllText (file, text);
+			frames (130);
+			Assert.True (loaded);
+			Assert.Equal (2L, Properties.GetData<long> ("interstitial_interval"));
+		}
+
+		[Fact]
+		public void AchievementsAreReportedOnceForEachThresholdReachedOfTheTypesChecked ()
+		{
+			var platform = new UnityEngine.SocialPlatforms.Local ();
+			platform.Authenticate (success => { });
+			Social.Active = platform;
+			DataSerializer.SetData (DataKeys.SendedAchievement.ToString (), new Dictionary<GameCenter.Achievements, bool> (), false);
+			DataSerializer.SetData (DataKeys.StageStatus.ToString (), new Dictionary<int, StageStatus> { { 1, StageStatus.Clear } }, false);
+			DataSerializer.SetData (DataKeys.TotalFailCount.ToString (), 10, false);
+			DataSerializer.SetData (DataKeys.TotalGainCoin.ToString (), 49, false);
+			GameCenter.CheckAndReportAchievement (GameCenter.AchievementType.AcquiredCoin);
+			Assert.Equal (new [] { "ACHIEVEMENT_ID_ACQUIRED_COIN_10" }, platform.Achievements.Keys);
+			platform.Achievements.Clear ();
+			DataSerializer.SetData (DataKeys.TotalGainCoin.ToString (), 50, false);
+			GameCenter.CheckAndReportAchievement ();
+			Assert.Equal (new [] { "ACHIEVEMENT_ID_ACQUIRED_COIN_50", "ACHIEVEMENT_ID_CLEARED_STAGE_1", "ACHIEVEMENT_ID_FAILED_10" }, platform.Achievements.Keys.Order ());
 		}
 
 		[Fact]

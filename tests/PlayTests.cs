@@ -49,6 +49,14 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheBobbingFloorOfStage5LiftsTheCatOnItsWay ()
+		{
+			var output = PlayerRun.Play (string.Format (chooseStage, 5) + "tap 540 960;wait 2.5;screen;wait 0.75;tap 100 960;wait 6");
+			Assert.Matches ("cat Default at \\(0\\.50, 0\\.[5-9]", output.After ("> screen"));
+			Assert.Contains ("[Analytics] event PlayStage/005/Clear/0", output);
+		}
+
+		[Fact]
 		public void TheWarpFloorLeadsToTheExtraStageAndBack ()
 		{
 			var output = PlayerRun.Play (string.Format (chooseStage, 3) + "tap 540 960;wait 8.2;tap 100 960;wait 8.4;tap 800 960;wait 6;screen");

@@ -47,7 +47,7 @@ namespace Tests
 			}
 		}
 
-		public static string Play (string commands, string dataDir = null, string language = "English", string serverData = null)
+		public static string Play (string commands, string dataDir = null, string language = "English", string serverData = null, string version = null)
 		{
 			var start = new ProcessStartInfo ("dotnet", Path.Combine (AppContext.BaseDirectory, "Player.dll")) {
 				RedirectStandardInput = true,
@@ -58,6 +58,7 @@ namespace Tests
 			start.Environment ["GAME_LANGUAGE"] = language;
 			start.Environment ["RANDOM_SEED"] = "1";
 			start.Environment ["DATA_SERVER_DIR"] = serverData;
+			start.Environment ["GAME_VERSION_NAME"] = version;
 			using (var process = Process.Start (start)) {
 				process.StandardInput.Write ("wait 2\n" + commands.Replace (";", "\n") + "\n");
 				process.StandardInput.Close ();

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -34,26 +35,41 @@ namespace Tests
 			Assert.Contains ("StageText \"STAGE 002\"", second);
 		}
 
-		[Fact]
-		public void TheDailyBonusLineAppearsOnceTheServerTimeIsKnownAndGivesCoinsOnce ()
+		/// <summary>A data folder whose saved data holds only when the daily bonus was last taken.</summary>
+		static string bonusTakenAt (DateTime time)
 		{
+			var dir = PlayerRun.NewDir ();
+			File.WriteAllText (Path.Combine (dir, "playerprefs.json"), "{\"DailyBonusGetTime\":\"" + time.Ticks + "\"}");
+			return dir;
+		}
+
+		[Fact]
+		public void TheDailyBonusLineComesOncePerResetWindowOnceTheServerTimeIsKnown ()
+		{
+			var now = DateTime.UtcNow;
+			var served = onlyLine ("daily_bonus", p => p ["line_info"] ["daily_bonus"] ["reset_time_utc"] = now.AddHours (2).ToString ("HH:mm"));
 			var output = PlayerRun.Play (PlayerRun.FailStage1 + "screen;click NextButton;wait 2;" + PlayerRun.FailStage1 + "screen;click InfoLinePresent/Button;wait 1;screen;"
-				+ "click NextButton;wait 2;" + PlayerRun.FailStage1 + "screen", serverData: onlyLine ("daily_bonus"));
+				+ "click NextButton;wait 2;" + PlayerRun.FailStage1 + "screen", bonusTakenAt (now.AddHours (-23)), serverData: served);
 			Assert.DoesNotContain ("Get today's present", output.After ("> screen").Split ("> click") [0]);
 			Assert.Contains ("[Analytics] event ShowInfoLine/Present", output);
 			Assert.Contains ("[Analytics] event Present/InfoLine", output);
 			Assert.Contains ("Text \"10\"", output.After ("> click InfoLinePresent/Button"));
 			Assert.Equal (2, output.Split ("ShowInfoLine/Present").Length);
+			var takenSinceTheReset = PlayerRun.Play (PlayerRun.FailStage1 + "click NextButton;wait 2;" + PlayerRun.FailStage1, bonusTakenAt (now.AddHours (-21)), serverData: served);
+			Assert.DoesNotContain ("ShowInfoLine/Present", takenSinceTheReset);
 		}
 
 		[Fact]
-		public void TheReviewLineOpensTheStoreAndPaysItsIncentive ()
+		public void TheReviewLineOpensTheStorePaysItsIncentiveAndWaitsForTheNextVersion ()
 		{
-			var output = PlayerRun.Play (PlayerRun.ClearStage1 + "click InfoLineReview/Button;wait 1;screen",
-				serverData: onlyLine ("review", p => p ["line_info"] ["review"] ["start_stage"] = 1));
+			var data = PlayerRun.NewDir ();
+			var served = onlyLine ("review", p => p ["line_info"] ["review"] ["start_stage"] = 1);
+			var output = PlayerRun.Play (PlayerRun.ClearStage1 + "click InfoLineReview/Button;wait 1;screen", data, serverData: served);
 			Assert.Contains ("[Analytics] event ShowInfoLine/Review", output);
 			Assert.Contains ("[OpenURL] https://play.example.com/store/apps/details", output);
 			Assert.Contains ("CoinText \"7\"", output.After ("> click InfoLineReview"));
+			Assert.DoesNotContain ("ShowInfoLine/Review", PlayerRun.Play (PlayerRun.ClearStage1, data, serverData: served));
+			Assert.Contains ("ShowInfoLine/Review", PlayerRun.Play (PlayerRun.ClearStage1, data, serverData: served, version: "1.0.1"));
 		}
 
 		[Fact]
