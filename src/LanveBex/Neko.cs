@@ -604,10 +604,7 @@ public class Neko : MonoBehaviour {
             velocityY = 0f;
             laneChanging = false;
             grounded = probeGround();
-            if (CheckState(MoveState.Jump)) {
-                moveState = running ? MoveState.Run : MoveState.Stop;
-                playAnimation(running ? NekoAnimatorState.RUN : NekoAnimatorState.IDLE);
-            }
+            land();
             return;
         }
 
