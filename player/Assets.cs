@@ -34,7 +34,7 @@ namespace GamePlayer
 			Resources.Register ("Prefabs/Game/Stage/Coin", coin);
 			Resources.Register ("Prefabs/Game/Stage/Log", log);
 			foreach (var blank in new[] { "Game/Stage/CoinEffect", "Game/Stage/GoalPlane", "Game/Stage/LeftPlane", "Game/Stage/RightPlane",
-				"NekoSelect/CraftBox", "NekoSelect/StarsGreenEffect", "NekoSelect/StarsYellowEffect" }) {
+				"NekoSelect/CraftBox", "NekoSelect/StarsGreenEffect", "NekoSelect/StarsYellowEffect", "Tapjoy/TapjoyUnity" }) {
 				Resources.Register ("Prefabs/" + blank, () => Scenes.Go (blank.Split ('/').Last ()));
 			}
 			Resources.Register ("Prefabs/Nend/NendAdBanner", () => Scenes.Go ("NendAdBanner").AddComponent<NendAdBanner> ().gameObject);

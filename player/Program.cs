@@ -99,7 +99,7 @@ namespace GamePlayer
 				if (view == null) {
 					Console.WriteLine ("[Player] no web view");
 				} else {
-					view.CallFromJS (rest);
+					view.gameObject.SendMessage ("CallFromJS", rest);
 				}
 				break;
 			case "dialog":

@@ -95,11 +95,12 @@ namespace Tests
 		public void TheCampaignPageFollowsAndPlaysOnlyUnlockedCampaignStages ()
 		{
 			var output = PlayerRun.Play ("click CampaignButton;wait 1;page play_stage:2;page twitter_follow:catrun;wait 1;click CloseButton;wait 2;" + PlayerRun.ClearStage1
-				+ "click NextButton;wait 2;click CampaignButton;wait 1;page play_stage:3;wait 2;screen");
+				+ "click NextButton;wait 2;click CampaignButton;wait 1;page play_stage:x;page play_stage:3;wait 2;screen");
 			Assert.Contains ("[WebView] load https://campaign.example.com/index.html?s=", output);
 			Assert.Contains ("[Analytics] event Follow", output);
 			Assert.Contains ("[OpenURL] https://twitter.com/intent/follow?screen_name=catrun", output);
 			Assert.Contains ("index.html?s=2,3", output.After ("PlayStage/001/Clear"));
+			Assert.Contains ("System.FormatException", output.After ("page play_stage:x"));
 			Assert.Contains ("StageText \"STAGE 003\"", output.After ("page play_stage:3"));
 		}
 

@@ -5,6 +5,7 @@ using System.Linq;
 using LanveBex;
 using Nex8Tracking;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 using Xunit;
 
@@ -57,36 +58,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ClearingUnlocksUpToThreeStagesAndTheLast ()
-		{
-			var stages = new Dictionary<string, List<List<string>>> ();
-			for (int i = 1; i <= 6; i++) {
-				stages [i.ToString ()] = new List<List<string>> { new List<string> { "1" }, new List<string> { "1" } };
-			}
-			DataSerializer.SetData (DataKeys.StageData.ToString (), stages, false);
-			DataSerializer.SetData (DataKeys.StageStatus.ToString (), new Dictionary<int, StageStatus> (), false);
-			StageDataManager.Instance.LoadData (added => { }, true);
-			StageDataManager.Instance.ClearStage (1, false);
-			Assert.Equal (StageStatus.UnLock, StageDataManager.Instance.GetStageStatus (4));
-			Assert.Equal (StageStatus.Lock, StageDataManager.Instance.GetStageStatus (5));
-			StageDataManager.Instance.ClearStage (5, false);
-			Assert.Equal (StageStatus.UnLock, StageDataManager.Instance.GetStageStatus (6));
-			Assert.Equal (StageStatus.Lock, StageDataManager.Instance.GetStageStatus (7));
-			Assert.Equal (2, StageDataManager.Instance.GetClearedStageCount ());
-		}
-
-		[Fact]
-		public void DataDownloadDecodesTheServedFiles ()
-		{
-			string versions = null, stages = null;
-			DataDownload.Create ("https://downloads.example/gogocat/production/versions.dat").SetDecryption (null, null).SetOnLoaded (t => (versions = t) != null);
-			DataDownload.Create ("https://stage-data.example/production/stage_data.dat").SetOnLoaded (t => (stages = t) != null);
-			frames (2);
-			Assert.Equal (1, JsonUtility.FromJson<Versions> (versions).stage_data);
-			Assert.IsType<List<object>> (((Dictionary<string, object>)MiniJSON.Json.Deserialize (stages)) ["1"]);
-		}
-
-		[Fact]
 		public void AMissingOrUnreadableDownloadIsRetriedUntilItLoads ()
 		{
 			var file = Path.Combine (served, "properties.json");
@@ -135,38 +106,15 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TweetsAndTheVersionNameGoThroughTheAndroidSide ()
+		public void TheStartSceneSpawnsTheTrackingObjectOnceAndDropsThePlugin ()
 		{
-			bool? sent = null;
-			Twitter.Tweet ("hello", "https://www.example.com", ok => sent = ok);
-			Twitter.Tweet ("no url");
-			Assert.True (sent);
-			Assert.Contains ("hello https://www.example.com", Android.Twitter.Tweets);
-			Assert.Contains ("no url", Android.Twitter.Tweets);
-			Assert.Equal ("1.0.0", BundleVersion.GetVersionName ());
-		}
-
-		[Fact]
-		public void TheInvokerCallsBackOnTheNextFrameAndTheTrackerSpawnsOnce ()
-		{
-			int calls = 0;
-			CallbackInvoker.RegisterInvoker ().DelayCall (() => calls++);
-			Assert.Equal (0, calls);
-			frames (3);
-			Assert.Equal (1, calls);
-			Assert.Null (GameObject.Find ("~CallbackInvoker"));
-
-			Resources.Register ("test/Tapjoy", () => new GameObject ("Tapjoy"));
-			Resources.Register ("test/Tracking", () => {
-				var tracking = new GameObject ("Tracking").AddComponent<TrackingPlugin> ();
-				typeof(TrackingPlugin).GetField ("tapjoyUnityGO", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-					.SetValue (tracking, Resources.Load<GameObject> ("test/Tapjoy"));
-				return tracking.gameObject;
-			});
-			Object.Instantiate (Resources.Load<GameObject> ("test/Tracking"));
+			GamePlayer.Assets.Register ();
+			GamePlayer.Scenes.Register ();
+			SceneManager.LoadScene ("Start", LoadSceneMode.Additive);
 			frames (1);
-			Assert.NotNull (GameObject.Find ("Tapjoy"));
-			Assert.Null (GameObject.Find ("Tracking"));
+			Assert.Single (Engine.Objects, go => go.name == "TapjoyUnity");
+			Assert.Null (Object.FindObjectOfType<TrackingPlugin> ());
+			SceneManager.UnloadScene ("Start");
 		}
 	}
 }

@@ -13,6 +13,7 @@ namespace Tests
 			Assert.Contains ("[DataServer] GET /localization.dat", output);
 			Assert.Contains ("[DataServer] GET /production/stage_data.dat", output);
 			Assert.Contains ("[Audio] BGM play Menu", output);
+			Assert.Contains ("[Handheld] activity indicator off", output.After ("[Handheld] activity indicator on").Split ("[Scene] load Game") [0]);
 			Assert.Contains ("[Scene] load Game_TopMenu (additive)", output);
 			Assert.Contains ("StageText \"STAGE 001\"", output);
 		}

@@ -11,6 +11,7 @@ namespace Tests
 			Assert.Contains ("[Screen] scenes: Game, Game_TopMenu", output.After ("> swipe"));
 			Assert.Contains ("[Scene] load Game_Menu (additive)", output.After ("> tap"));
 			Assert.Contains ("[Scene] load Game_Tutorial (additive)", output.After ("> tap"));
+			Assert.Contains ("Move \"Tap the left side to change lanes\"", output.After ("> tap"));
 		}
 
 		[Fact]

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's JNI bridge (AndroidJavaObject, AndroidJavaClass,
-// AndroidJavaProxy): a Java class name is served by a C# class in stubs/Android marked with
+// AndroidJavaProxy): a Java class name is served by a C# class in stubs/Plugins/Android marked with
 // [JavaClass], and calls reach its members by name through reflection.
 using System;
 using System.Linq;

@@ -42,8 +42,6 @@ namespace UnityEngine
 		public Collider collider;
 		public Vector3 point;
 		public float distance;
-
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class LayerMask

@@ -15,11 +15,9 @@ namespace UnityEngine
 		}
 
 		public static Vector2 zero { get { return new Vector2 (0, 0); } }
-		public static Vector2 one { get { return new Vector2 (1, 1); } }
 
 		public static Vector2 operator + (Vector2 a, Vector2 b) { return new Vector2 (a.x + b.x, a.y + b.y); }
 		public static Vector2 operator - (Vector2 a, Vector2 b) { return new Vector2 (a.x - b.x, a.y - b.y); }
-		public static Vector2 operator * (Vector2 a, float d) { return new Vector2 (a.x * d, a.y * d); }
 		public static bool operator == (Vector2 a, Vector2 b) { return a.x == b.x && a.y == b.y; }
 		public static bool operator != (Vector2 a, Vector2 b) { return !(a == b); }
 		public static implicit operator Vector3 (Vector2 v) { return new Vector3 (v.x, v.y, 0); }
@@ -46,7 +44,6 @@ namespace UnityEngine
 		public static Vector3 up { get { return new Vector3 (0, 1, 0); } }
 		public static Vector3 down { get { return new Vector3 (0, -1, 0); } }
 		public static Vector3 right { get { return new Vector3 (1, 0, 0); } }
-		public static Vector3 left { get { return new Vector3 (-1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3 (0, 0, 1); } }
 		public static Vector3 back { get { return new Vector3 (0, 0, -1); } }
 
@@ -65,11 +62,6 @@ namespace UnityEngine
 			return new Vector3 (a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 		public static float Distance (Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static Vector3 Lerp (Vector3 a, Vector3 b, float t)
-		{
-			t = Mathf.Clamp01 (t);
-			return a + (b - a) * t;
-		}
 
 		public float this [int i] {
 			get { return i == 0 ? x : i == 1 ? y : z; }
@@ -80,9 +72,7 @@ namespace UnityEngine
 
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator - (Vector3 a) { return new Vector3 (-a.x, -a.y, -a.z); }
 		public static Vector3 operator * (Vector3 a, float d) { return new Vector3 (a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator * (float d, Vector3 a) { return a * d; }
 		public static Vector3 operator / (Vector3 a, float d) { return new Vector3 (a.x / d, a.y / d, a.z / d); }
 		public static bool operator == (Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-5f; }
 		public static bool operator != (Vector3 a, Vector3 b) { return !(a == b); }
@@ -203,11 +193,6 @@ namespace UnityEngine
 		public float yMin { get { return y; } }
 		public float xMax { get { return x + width; } }
 		public float yMax { get { return y + height; } }
-
-		public bool Contains (Vector2 p)
-		{
-			return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-		}
 	}
 
 	public struct Bounds
@@ -221,7 +206,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 center { get { return (min + max) * 0.5f; } }
-		public Vector3 size { get { return max - min; } }
 
 		public bool Contains (Vector3 p)
 		{
@@ -241,11 +225,9 @@ namespace UnityEngine
 		public const float Rad2Deg = 180f / PI;
 
 		public static float Abs (float f) { return Math.Abs (f); }
-		public static int Abs (int i) { return Math.Abs (i); }
 		public static float Min (float a, float b) { return a < b ? a : b; }
 		public static int Min (int a, int b) { return a < b ? a : b; }
 		public static float Max (float a, float b) { return a > b ? a : b; }
-		public static int Max (int a, int b) { return a > b ? a : b; }
 		public static float Sign (float f) { return f >= 0 ? 1f : -1f; }
 		public static float Sqrt (float f) { return (float)Math.Sqrt (f); }
 		public static float Round (float f) { return (float)Math.Round (f, MidpointRounding.ToEven); }
@@ -275,11 +257,6 @@ namespace UnityEngine
 		public static int Range (int min, int max)
 		{
 			return max <= min ? min : random.Next (min, max);
-		}
-
-		public static float Range (float min, float max)
-		{
-			return min + (float)random.NextDouble () * (max - min);
 		}
 	}
 }

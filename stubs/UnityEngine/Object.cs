@@ -55,16 +55,6 @@ namespace UnityEngine
 			return name;
 		}
 
-		public static Object Instantiate (Object original)
-		{
-			return Cloner.Clone (original, null, null);
-		}
-
-		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Clone (original, position, rotation);
-		}
-
 		public static T Instantiate<T> (T original) where T : Object
 		{
 			return (T)Cloner.Clone (original, null, null);
@@ -122,10 +112,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject () : this ("New Game Object")
-		{
-		}
-
 		public GameObject (string name)
 		{
 			this.name = name;
@@ -139,7 +125,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return transformField; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 
 		public bool activeInHierarchy {
@@ -232,7 +217,11 @@ namespace UnityEngine
 			foreach (var b in components.OfType<MonoBehaviour> ().ToArray ()) {
 				var m = Engine.FindMethod (b.GetType (), methodName);
 				if (m != null) {
-					m.Invoke (b, m.GetParameters ().Length == 0 ? null : new[] { value });
+					try {
+						m.Invoke (b, m.GetParameters ().Length == 0 ? null : new[] { value });
+					} catch (TargetInvocationException e) {
+						Debug.LogException (e.InnerException);
+					}
 					received = true;
 				}
 			}
@@ -268,16 +257,6 @@ namespace UnityEngine
 		public override string name {
 			get { return gameObject.name; }
 			set { gameObject.name = value; }
-		}
-
-		public string tag {
-			get { return gameObject.tag; }
-			set { gameObject.tag = value; }
-		}
-
-		public bool CompareTag (string t)
-		{
-			return gameObject.tag == t;
 		}
 
 		public T GetComponent<T> ()

@@ -122,22 +122,23 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Also keeps every message, so a test can read what the stand-ins did.</summary>
 	public static class Debug
 	{
-		public static readonly List<string> Messages = new List<string> ();
-
 		public static bool isDebugBuild { get { return true; } }
 
 		public static void Log (object message)
 		{
-			Messages.Add (message.ToString ());
 			Console.WriteLine (message);
 		}
 
 		public static void LogError (object message)
 		{
 			Console.WriteLine ("Error: " + message);
+		}
+
+		public static void LogException (Exception exception)
+		{
+			Console.WriteLine (exception);
 		}
 	}
 
@@ -216,16 +217,13 @@ namespace UnityEngine
 		public static string RedirectHost = Environment.GetEnvironmentVariable ("WWW_HOST");
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds (10) };
 
-		public string url { get; private set; }
 		public string text { get; private set; }
 		public string error { get; private set; }
 		public Dictionary<string, string> responseHeaders { get; private set; }
-		public bool isDone { get { return true; } }
 		public override bool keepWaiting { get { return false; } }
 
 		public WWW (string url)
 		{
-			this.url = url;
 			responseHeaders = new Dictionary<string, string> (StringComparer.OrdinalIgnoreCase);
 			var uri = new Uri (url);
 			if (RedirectHost != null) {

@@ -1,6 +1,5 @@
 // Stand-in for the AOT.MonoPInvokeCallbackAttribute of the engine's scripting runtime: marks a
-// static method that native code calls back through a delegate of the given type. It only records
-// the type.
+// static method that native code calls back through a delegate of the given type.
 using System;
 
 namespace AOT
@@ -8,11 +7,8 @@ namespace AOT
 	[AttributeUsage (AttributeTargets.Method)]
 	public class MonoPInvokeCallbackAttribute : Attribute
 	{
-		public Type DelegateType { get; private set; }
-
 		public MonoPInvokeCallbackAttribute (Type type)
 		{
-			DelegateType = type;
 		}
 	}
 }

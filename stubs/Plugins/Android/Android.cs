@@ -1,8 +1,7 @@
 // Stand-in for the Android side that the game reaches through AndroidJavaClass: the Unity
-// activity (package info, the native quit dialog), jp.co.belravio.Twitter (tweets are recorded and
+// activity (package info, the native quit dialog), jp.co.belravio.Twitter (tweets are printed and
 // answered as sent) and jp.co.magicant.Aid (a popup ad that opens and is closed at once). Native
 // answers reach the game as messages to named objects, as UnitySendMessage does.
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Android
@@ -64,12 +63,9 @@ namespace Android
 	[JavaClass ("jp.co.belravio.Twitter")]
 	public class Twitter
 	{
-		public static readonly List<string> Tweets = new List<string> ();
-
 		public static void tweet (Activity activity, string message, string url, AndroidJavaProxy listener)
 		{
-			Tweets.Add (message + (url == null ? "" : " " + url));
-			Debug.Log ("[Twitter] tweet: " + Tweets [Tweets.Count - 1]);
+			Debug.Log ("[Twitter] tweet: " + message + (url == null ? "" : " " + url));
 			if (listener != null) {
 				listener.Invoke ("onComplete", new object[] { true });
 			}

@@ -1,5 +1,5 @@
 // Stand-in for the Google Analytics Unity plugin (v4): hit builders for screen views and events,
-// and a tracker that keeps every hit it is sent in Hits and reports it under "[Analytics]",
+// and a tracker that reports every hit it is sent under "[Analytics]",
 // e.g. "[Analytics] screen Top {1=android, 2=production}" or
 // "[Analytics] event AdEvent/Banner/Loaded/0 {1=android}". Parts left null are omitted.
 using System.Collections.Generic;
@@ -9,9 +9,6 @@ using UnityEngine;
 public class GoogleAnalyticsV4
 {
 	static GoogleAnalyticsV4 tracker;
-
-	/// <summary>The hits sent so far, oldest first, as reported without the "[Analytics] " tag.</summary>
-	public readonly List<string> Hits = new List<string> ();
 
 	public static GoogleAnalyticsV4 instance {
 		get {
@@ -39,7 +36,6 @@ public class GoogleAnalyticsV4
 
 	void send (string hit)
 	{
-		Hits.Add (hit);
 		Debug.Log ("[Analytics] " + hit);
 	}
 }

@@ -33,16 +33,10 @@ namespace GoogleMobileAds.Api
 
 	public class AdMargin
 	{
-		public int Left { get; private set; }
-		public int Top { get; private set; }
-		public int Right { get; private set; }
 		public int Bottom { get; private set; }
 
 		public AdMargin (int left, int top, int right, int bottom)
 		{
-			Left = left;
-			Top = top;
-			Right = right;
 			Bottom = bottom;
 		}
 	}

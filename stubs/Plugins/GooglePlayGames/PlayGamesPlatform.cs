@@ -12,10 +12,6 @@ namespace GooglePlayGames
 	{
 		static PlayGamesPlatform instance;
 
-		public static PlayGamesPlatform Instance {
-			get { return instance; }
-		}
-
 		protected override string platformName {
 			get { return "PlayGames"; }
 		}

@@ -1,6 +1,6 @@
 // Stand-in for the unity-webview plugin's WebViewObject: a native web view laid over the game.
-// It reports what it is asked to show under "[WebView]"; the page sends its messages through
-// CallFromJS (here the player does it for the page), which hands them to the Init callback.
+// It reports what it is asked to show under "[WebView]"; the page's messages come as a message
+// CallFromJS to its object (here the player sends it for the page), handed to the Init callback.
 using System;
 using UnityEngine;
 
