@@ -217,11 +217,7 @@ namespace UnityEngine
 			foreach (var b in components.OfType<MonoBehaviour> ().ToArray ()) {
 				var m = Engine.FindMethod (b.GetType (), methodName);
 				if (m != null) {
-					try {
-						m.Invoke (b, m.GetParameters ().Length == 0 ? null : new[] { value });
-					} catch (TargetInvocationException e) {
-						Debug.LogException (e.InnerException);
-					}
+					Engine.Invoke (m, b, new[] { value });
 					received = true;
 				}
 			}
