@@ -81,14 +81,16 @@ namespace Tests
 		[Fact]
 		public void ACatIsBoughtWithCoinsOnlyAndTheChosenOneRuns ()
 		{
-			var output = PlayerRun.Play ("click NekoSelectButton;wait 1;drag -300;wait 3;screen;click BuyButton;click Debug_AddCoin;click BackButton;wait 2;"
+			var output = PlayerRun.Play ("click NekoSelectButton;wait 1;click SelectButton;drag -300;wait 3;screen;"
+				+ "click NekoSelectButton;wait 1;drag -300;wait 3;screen;click BuyButton;click Debug_AddCoin;click BackButton;wait 2;"
 				+ "click NekoSelectButton;wait 1;drag -300;wait 3;click BuyButton;wait 1;click SelectButton;wait 2;screen");
+			Assert.Contains ("cat Default at", output.After ("> drag").Split ("> click") [0]);
 			Assert.Contains ("Cost \"40\"", output);
 			Assert.Contains ("BuyButton \"40\" (disabled)", output);
 			Assert.Contains ("[Analytics] event BuyNeko/Buta", output);
 			Assert.Contains ("[Analytics] event SelectNeko/Buta", output);
-			Assert.Contains ("CoinText \"60\"", output.After ("SelectNeko"));
-			Assert.Contains ("cat Buta at", output.After ("SelectNeko"));
+			Assert.Contains ("CoinText \"60\"", output.After ("SelectNeko/Buta"));
+			Assert.Contains ("cat Buta at", output.After ("SelectNeko/Buta"));
 		}
 
 		[Fact]

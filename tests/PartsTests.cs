@@ -91,10 +91,29 @@ namespace Tests
 			DataSerializer.SetData (DataKeys.TotalGainCoin.ToString (), 50, false);
 			GameCenter.CheckAndReportAchievement ();
 			Assert.Equal (new [] { "ACHIEVEMENT_ID_ACQUIRED_COIN_50", "ACHIEVEMENT_ID_CLEARED_STAGE_1", "ACHIEVEMENT_ID_FAILED_10" }, platform.Achievements.Keys.Order ());
+			// A platform that answers later: the report is saved as sent once it answers.
+			var later = new AnswersLater ();
+			Social.Active = later;
+			DataSerializer.SetData (DataKeys.TotalGainCoin.ToString (), 100, false);
+			GameCenter.CheckAndReportAchievement (GameCenter.AchievementType.AcquiredCoin);
+			later.Answers.ForEach (answer => answer ());
+			Assert.Contains ("AcquiredCoin_100", PlayerPrefs.GetString (DataKeys.SendedAchievement.ToString ()));
+		}
+
+		class AnswersLater : UnityEngine.SocialPlatforms.ISocialPlatform, UnityEngine.SocialPlatforms.ILocalUser
+		{
+			public readonly List<Action> Answers = new List<Action> ();
+			public UnityEngine.SocialPlatforms.ILocalUser localUser { get { return this; } }
+			public bool authenticated { get { return true; } }
+			public void Authenticate (Action<bool> callback) { callback (true); }
+			public void ReportScore (long score, string board, Action<bool> callback) { callback (true); }
+			public void ReportProgress (string achievementID, double progress, Action<bool> callback) { Answers.Add (() => callback (true)); }
+			public void ShowLeaderboardUI () { }
+			public void ShowAchievementsUI () { }
 		}
 
 		[Fact]
-		public void TrackingItemsAndMembersLeaveUnsetNumbersOut ()
+		public void TrackingItemsAndMembersLeaveUnsetNumbersOutAndWriteValidJson ()
 		{
 			var item = new Item.Builder ().SetName ("cap").SetQuantity (2).Build ().ToJsonString ();
 			Assert.Contains ("\"en\": \"cap\"", item);
@@ -103,6 +122,17 @@ namespace Tests
 			var member = new Member.Builder ().SetSex (Member.Sex.Female).SetGeneration (Member.Generation.Twenties).Build ().ToJsonString ();
 			Assert.StartsWith ("{\"sx\": 2,\"gn\": 20,\"oc\": \"\"", member);
 			Assert.DoesNotContain ("\"bt\"", member);
+			// Where the decimal separator is a comma, with quotes, a backslash, a newline and a null.
+			var culture = System.Globalization.CultureInfo.CurrentCulture;
+			var comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone ();
+			comma.NumberFormat.NumberDecimalSeparator = ",";
+			System.Globalization.CultureInfo.CurrentCulture = comma;
+			var priced = new Item.Builder ().SetName ("a \"big\" \\ cap\n").SetExplanation (null).SetUnitPrice (1.5).Build ().ToJsonString ();
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+			var parsed = System.Text.Json.JsonDocument.Parse (priced).RootElement;
+			Assert.Equal ("a \"big\" \\ cap\n", parsed.GetProperty ("en").GetString ());
+			Assert.Equal (1.5, parsed.GetProperty ("eup").GetDouble ());
+			Assert.Equal (System.Text.Json.JsonValueKind.Null, parsed.GetProperty ("ee").ValueKind);
 		}
 
 		[Fact]

@@ -252,9 +252,12 @@ namespace LanveBex
 		public static void ShowPopup (Action onClosed = null)
 		{
 			if (!IsEnablePopup ()) {
+				if (onClosed != null) {
+					onClosed.Invoke ();
+				}
 				return;
 			}
-			popup.Show ();
+			popup.Show (onClosed);
 		}
 
 		/// <summary>

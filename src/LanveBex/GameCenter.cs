@@ -212,8 +212,10 @@ namespace LanveBex
 					} else {	
 						return;
 					}
-					// Only reports the platform confirms are marked as sent.
+					// Only reports the platform confirms are marked as sent, and saved again once
+					// marked, as the platform may answer later.
 					sendedAchievementDict [achievement] = true;
+					DataSerializer.SetData (DataKeys.SendedAchievement.ToString (), sendedAchievementDict, false);
 				});
 			
 			DataSerializer.SetData (DataKeys.SendedAchievement.ToString (), sendedAchievementDict, false);

@@ -10,6 +10,7 @@ namespace LanveBex.Aid
     {
 		readonly string gameObjectName = "~Aid";
 		readonly AidAdType adType = AidAdType.Text;
+		System.Action onClosed;
 
         public PopupManager()
         {
@@ -24,11 +25,17 @@ namespace LanveBex.Aid
 				GameObject.Destroy (go);
 				AidPlugin.Destroy ();
 				AnalyticsManager.PopupAdEvent (AnalyticsManager.PopupAdEvents.Closed);
+				if (onClosed != null) {
+					onClosed ();
+				}
 			};
 			receiver.OnAdClicked = () => {
 				GameObject.Destroy (go);
 				AidPlugin.Destroy ();
 				AnalyticsManager.PopupAdEvent (AnalyticsManager.PopupAdEvents.LeavingApplication);
+				if (onClosed != null) {
+					onClosed ();
+				}
 			};
         }
 
@@ -38,8 +45,12 @@ namespace LanveBex.Aid
 			AidPlugin.StartLoading (AidAdType.Text, gameObjectName);
 		}
 
-		public void Show ()
+		/// <summary>
+		/// onClosed (null allowed) runs when the popup is closed or left for its detail page.
+		/// </summary>
+		public void Show (System.Action onClosed)
 		{
+			this.onClosed = onClosed;
 			AidPlugin.ShowDialog ();
 		}
     }

@@ -108,7 +108,6 @@ namespace LanveBex.Game
             // Progress 0..1 is shown as a 0..100 score.
             float displayScore = GameController.Instance.GetProgress() * 100;
 
-            AudioManager.Instance.PlaySE(AudioManager.SE.Select);
             RecManager.RecPostParams postParams = new RecManager.RecPostParams(title, message, recId, displayScore);
             // The name dialog opens only when no sharing name has been saved yet.
             if (DataSerializer.ExistsData(DataKeys.RecPostName.ToString()))

@@ -76,6 +76,9 @@ namespace LanveBex.Game {
     [SerializeField]
     private Components components;
 
+    /// <summary>The swing button's resting spot, as set in the scene, taken at the first throw.</summary>
+    private Vector2? swingButtonEndPos;
+
     /// <summary>
     /// Holds the most recently awoken controller; GameController and others reach the swing button
     /// through this static without a null check.
@@ -261,7 +264,10 @@ namespace LanveBex.Game {
       Vector2 startPos = new Vector2(-80f, 40f);
       // The position set in the scene is the resting spot; the button flies in from startPos to
       // reach it.
-      Vector2 endPos = rt.anchoredPosition;
+      if (swingButtonEndPos == null) {
+        swingButtonEndPos = rt.anchoredPosition;
+      }
+      Vector2 endPos = swingButtonEndPos.Value;
 
       //
       // Start
@@ -285,7 +291,7 @@ namespace LanveBex.Game {
       var interval = (float)Properties.GetData<double>("idle_animation_interval");
       // The same interval setting that times the idle prompt also decides how long the button
       // stays before it is removed.
-      LeanTween.delayedCall(interval, () => {
+      LeanTween.delayedCall(components.SwingButtonGO, interval, () => {
         ClearSwingButton();
       });
     }
@@ -300,8 +306,8 @@ namespace LanveBex.Game {
         return;
       }
 
-      // Cancels the idle loop and the pending moves so they do not move the button the next time
-      // it is thrown.
+      // Cancels the idle loop, the pending moves and the delayed clear so they do not act on the
+      // button the next time it is thrown.
       LeanTween.cancel(components.SwingButtonGO);
       components.SwingButtonGO.GetComponent<Button>().onClick.RemoveAllListeners();
       components.SwingButtonGO.SetActive(false);

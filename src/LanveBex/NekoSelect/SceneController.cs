@@ -95,8 +95,8 @@ namespace LanveBex.NekoSelect
             AudioManager.Instance.PlaySE(AudioManager.SE.Select);
             nekoList[selected.Key].Select();
             nekoList[selected.Key].transform.localRotation = Quaternion.Euler( new Vector3( 0, 180, 0 ) );
-            // Locking stops the idle spin in Update and makes later drag events return early, so
-            // the choice cannot change during the fade.
+            // Locking stops the idle spin in Update. The name is taken now, so a drag during the
+            // fade cannot change the choice.
             moveLocking = true;
 
             LeanTween.delayedCall( 0.4f, () => 
@@ -105,13 +105,14 @@ namespace LanveBex.NekoSelect
             } );
 
             // ゲームスタート画面へ移動
+            string nekoName = selected.Value.NekoName;
             LeanTween.delayedCall( 0.7f, () =>
             {
                 // The selected name is saved only after the fade out, when the scene change has
                 // already started.
                 Fade.LoadScene("Game").AddOnFadeOutComplete((Fade fade) =>
                 {
-                    DataSerializer.SetData(DataKeys.SelectedNekoName.ToString(), selected.Value.NekoName, true);
+                    DataSerializer.SetData(DataKeys.SelectedNekoName.ToString(), nekoName, true);
                 });
             } );
 

@@ -22,7 +22,13 @@ public static class LeanTween
 
 	public static LTDescr delayedCall (float delayTime, Action callback)
 	{
-		var d = new LTDescr (null, delayTime, Vector3.zero, Vector3.zero, null);
+		return delayedCall (null, delayTime, callback);
+	}
+
+	/// <summary>Tied to the object: cancel on it drops the call, as its destruction does.</summary>
+	public static LTDescr delayedCall (GameObject gameObject, float delayTime, Action callback)
+	{
+		var d = new LTDescr (gameObject, delayTime, Vector3.zero, Vector3.zero, null);
 		d.callback = callback;
 		return add (d);
 	}

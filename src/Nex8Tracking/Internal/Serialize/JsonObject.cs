@@ -34,22 +34,26 @@ namespace Nex8Tracking.Internal.Serialize
 			sb.Append("{");
 			foreach (KeyValuePair<string, object> kvp in keyValuePairs)
 			{
-				// Keys and string values are wrapped in quotes without escaping, so quotes or
-				// backslashes inside them pass through unchanged.
+				// Keys are the fixed short codes and are written as they are; string values are
+				// escaped.
 				sb.Append("\"" + kvp.Key + "\"");
 				sb.Append(": ");
 				object val = kvp.Value;
 
-				// Only int, float and double are written bare; long, decimal, bool and null fall
-				// through every branch and leave just "key": followed by the comma.
+				// int, float and double are written bare with a point for decimals, and null as
+				// null; long, decimal and bool fall through every branch and leave just "key":
+				// followed by the comma.
 				if (IsNumericValue(val)) {
-					sb.Append(val);
+					sb.Append(System.Convert.ToString(val, System.Globalization.CultureInfo.InvariantCulture));
 				}
 				else if (val is string) {
-					sb.Append("\"" + val + "\"");
+					sb.Append("\"" + Escape((string)val) + "\"");
 				} 
 				else if (val is IJsonSerializer) {
 					sb.Append (((IJsonSerializer)val).ToJsonString ());
+				}
+				else if (val == null) {
+					sb.Append("null");
 				}
 
 				sb.Append(",");
@@ -58,6 +62,27 @@ namespace Nex8Tracking.Internal.Serialize
 			// returned earlier.
 			sb.Remove(sb.Length - 1, 1);
 			sb.Append("}");
+			return sb.ToString();
+		}
+
+		/// <summary>
+		/// Quotes and backslashes get a backslash, control characters such as a newline a \u escape.
+		/// </summary>
+		private static string Escape (string value)
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (char c in value)
+			{
+				if (c == '"' || c == '\\') {
+					sb.Append('\\').Append(c);
+				}
+				else if (c < ' ') {
+					sb.Append("\\u").Append(((int)c).ToString("x4"));
+				}
+				else {
+					sb.Append(c);
+				}
+			}
 			return sb.ToString();
 		}
 
