@@ -255,9 +255,9 @@ public class Floor : MonoBehaviour {
     // 他の床と触れているか
     bool isCollisionOtherFloor(Vector3 direction) {
         RaycastHit hit;
-        int layer = (1 << LayerMask.NameToLayer("Floor") );
+        int layerMask = (1 << LayerMask.NameToLayer("Floor") );
         //レイヤーだけ指定してレーザーを打つ
-        if (Physics.SphereCast(transform.position,0.01f,direction,out hit,0.4f,layer)) {
+        if (Physics.SphereCast(transform.position,0.01f,direction,out hit,0.4f,layerMask)) {
             return true;
         }
         return false;

@@ -216,7 +216,7 @@ namespace LanveBex {
 
       LeanTween.delayedCall(delay,
         () => {
-          AudioClip tmpBgmClip;
+          AudioClip nextBgmClip;
 
           // The clip is chosen before SwitchStage: leaving a normal stage plays the bonus music,
           // and leaving the extra stage goes back to the game music.
@@ -227,9 +227,9 @@ namespace LanveBex {
 
           // BGM
           if (!StageController.Instance.IsExtraStage()) {
-            tmpBgmClip = AudioManager.Instance.PreloadBGM(AudioManager.BGM.Bonus);
+            nextBgmClip = AudioManager.Instance.PreloadBGM(AudioManager.BGM.Bonus);
           } else {
-            tmpBgmClip = bgmClip;
+            nextBgmClip = bgmClip;
           }
 
           // フェードアウト開始
@@ -264,7 +264,7 @@ namespace LanveBex {
               // フェードイン完了
               IsStopFloor = false;
 
-              AudioManager.Instance.PlayBGM(tmpBgmClip);
+              AudioManager.Instance.PlayBGM(nextBgmClip);
 
               LeanTween.delayedCall(1f, () => {
 
@@ -297,20 +297,20 @@ namespace LanveBex {
 
       // The coin appears where the swing button is, so the top menu must still be loaded when this
       // is called.
-      Vector3 pinWorldPoint = Game.TopMenuSceneController.Instance.GetSwingButtonPosition();
-      Quaternion pinWorldRotate = Quaternion.Euler(new Vector3(95f, 0f, 0f));
+      Vector3 coinWorldPoint = Game.TopMenuSceneController.Instance.GetSwingButtonPosition();
+      Quaternion coinWorldRotate = Quaternion.Euler(new Vector3(95f, 0f, 0f));
 
       // The 95° tilt and 800 spin speed only apply to this pop-up coin; it rises 0.3 units over
       // 0.6 s and is then destroyed along with its effect.
-      GameObject coinGO = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Game/Stage/Coin"));
-      coinGO.transform.position = pinWorldPoint;
-      coinGO.transform.rotation = pinWorldRotate;
+      GameObject coinGO = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Game/Stage/Coin"));
+      coinGO.transform.position = coinWorldPoint;
+      coinGO.transform.rotation = coinWorldRotate;
       coinGO.transform.localScale *= 0.6f;
       coinGO.GetComponent<Coin>().RotateSpeed = 800f;
 
-      GameObject coinEffectGO = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Game/Stage/CoinEffect"));
-      coinEffectGO.transform.position = pinWorldPoint;
-      coinEffectGO.transform.rotation = pinWorldRotate;
+      GameObject coinEffectGO = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Game/Stage/CoinEffect"));
+      coinEffectGO.transform.position = coinWorldPoint;
+      coinEffectGO.transform.rotation = coinWorldRotate;
 
       LeanTween.move(coinGO, coinGO.transform.position + (Vector3.up * 0.3f), 0.6f).setOnComplete(() => {
         GameObject.Destroy(coinGO);

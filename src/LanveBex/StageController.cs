@@ -138,12 +138,12 @@ namespace LanveBex
             return playExtraStage;
         }
 
-        public static void ChangeStage(int st) {
-            stage = st;
+        public static void ChangeStage(int newStage) {
+            stage = newStage;
 
             // colorIndex変更
             colorIndex = UnityEngine.Random.Range(0, colorSetCount);
-            DataSerializer.SetData(DataKeys.LastPlayStage.ToString(), st, false);
+            DataSerializer.SetData(DataKeys.LastPlayStage.ToString(), newStage, false);
         }
         
         public static int GetStage() {
@@ -201,12 +201,12 @@ namespace LanveBex
         }
         public bool IsSafePosition(Vector3 checkPosition, out Vector3 findPosition) {
 
-            foreach (Vector3 v in safePositions)
+            foreach (Vector3 safePosition in safePositions)
             {
                 // The match window is asymmetric in z, from 1 behind to 1.5 ahead of a warp floor,
                 // and 1 to either side in x.
-                if (checkPosition.x > v.x - 1f && checkPosition.x < v.x + 1f && checkPosition.z > v.z - 1f && checkPosition.z < v.z + 1.5f) {
-                    findPosition = v;
+                if (checkPosition.x > safePosition.x - 1f && checkPosition.x < safePosition.x + 1f && checkPosition.z > safePosition.z - 1f && checkPosition.z < safePosition.z + 1.5f) {
+                    findPosition = safePosition;
                     return true;
                 }
             }
@@ -391,10 +391,10 @@ namespace LanveBex
         }
 
         private bool checkScreenOut(Vector3 pos) {
-            Vector3 viewpoint = Camera.main.WorldToViewportPoint(pos);
+            Vector3 viewportPoint = Camera.main.WorldToViewportPoint(pos);
 
             // 画面外かどうか
-            if (viewpoint.x < -1.2f || 1.2f < viewpoint.x || viewpoint.y < -1.2f || 1.2f < viewpoint.y) {
+            if (viewportPoint.x < -1.2f || 1.2f < viewportPoint.x || viewportPoint.y < -1.2f || 1.2f < viewportPoint.y) {
                 return true;
             }
             return false;

@@ -92,8 +92,7 @@ namespace LanveBex.Game {
       // アナリティクスを送信
       AnalyticsManager.LogScreen("Top");
 
-      bool isEnableCampaign = Utils.IsEnableCampaign();
-      if (isEnableCampaign) {
+      if (Utils.IsEnableCampaign()) {
         // キャンペーン設定がONならボタン表示
         components.CampaignButtonGO.SetActive(true);
       }

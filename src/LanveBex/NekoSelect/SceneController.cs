@@ -79,7 +79,7 @@ namespace LanveBex.NekoSelect
             if (!moveLocking && selected.Value != null && selected.Value.NekoEnabled)
             {
                 float amount = 1f;
-                if (selected.Value.GetComponent<Neko>().CheckState(Neko.MoveState.Jump)) {
+                if (selected.Value.CheckState(Neko.MoveState.Jump)) {
                     amount = 2.5f;
                 }
                 selected.Value.transform.Rotate( new Vector3( 0, amount, 0 ) * Time.deltaTime * 100.0f );
@@ -132,13 +132,13 @@ namespace LanveBex.NekoSelect
             
             AudioManager.Instance.PlaySE(AudioManager.SE.GetItem);
             
-            Neko neko = selected.Value.GetComponent<Neko>();
+            Neko neko = selected.Value;
             neko.NekoEnabled = true;
             neko.Jump(10);
 
             foreach(string effect in StarEffects)
             {
-                GameObject selectEffectGO = (GameObject)Instantiate(Resources.Load<GameObject>(effect));
+                GameObject selectEffectGO = Instantiate(Resources.Load<GameObject>(effect));
                 selectEffectGO.transform.position = selected.Value.transform.position + new Vector3(0, 3, 3);
                 // Each star effect is destroyed after nekoInterval seconds; the constant here is
                 // used as a duration.
@@ -209,16 +209,16 @@ namespace LanveBex.NekoSelect
             
             if (Mathf.Abs(inertiaMoveX) < 0.05f)
             {
-                float tmp = components.NekoGroupGO.transform.position.x;
+                float groupX = components.NekoGroupGO.transform.position.x;
                 // Snap targets are multiples of 1.5 toward zero and one slot further left, e.g.
-                // tmp -2.0 gives next -1.5 and prev -3.0; the group x is never positive, so these
-                // are the two neighbouring cat slots.
-                float next = tmp - tmp % nekoInterval;
-                float prev = (tmp - nekoInterval) - (tmp - nekoInterval) % nekoInterval;
+                // groupX -2.0 gives next -1.5 and prev -3.0; the group x is never positive, so
+                // these are the two neighbouring cat slots.
+                float next = groupX - groupX % nekoInterval;
+                float prev = (groupX - nekoInterval) - (groupX - nekoInterval) % nekoInterval;
 
                 // If the nearer slot is toward zero, a small positive push is used so inertiaMove
                 // drifts right to it, otherwise a small negative push drifts left.
-                if (Mathf.Abs(tmp) - Mathf.Abs(next) < Mathf.Abs(prev) - Mathf.Abs(tmp)) {
+                if (Mathf.Abs(groupX) - Mathf.Abs(next) < Mathf.Abs(prev) - Mathf.Abs(groupX)) {
                     inertiaMoveX = 0.1f;
                 } else {
                     inertiaMoveX = -0.1f;
@@ -243,16 +243,16 @@ namespace LanveBex.NekoSelect
             Vector3 toPos = Camera.main.ScreenToWorldPoint(mousePos);
 
             float moveX = toPos.x - prevX;
-            Vector3 tmp = components.NekoGroupGO.transform.position + new Vector3( moveX, 0f, 0f );
+            Vector3 groupPos = components.NekoGroupGO.transform.position + new Vector3( moveX, 0f, 0f );
 
             // The row is clamped to the same range as the glide, 0 down to -1.5 per cat after the
             // first, so the drag cannot move past the first or last cat.
-            if (tmp.x > 0f) {
-                tmp.x = 0f;
-            } else if (tmp.x < -1.5f * (nekoPrefabDict.Count - 1)) {
-                tmp.x = -1.5f * (nekoPrefabDict.Count - 1);
+            if (groupPos.x > 0f) {
+                groupPos.x = 0f;
+            } else if (groupPos.x < -nekoInterval * (nekoPrefabDict.Count - 1)) {
+                groupPos.x = -nekoInterval * (nekoPrefabDict.Count - 1);
             }
-            components.NekoGroupGO.transform.position = tmp;
+            components.NekoGroupGO.transform.position = groupPos;
 
             // The last two pointer x values are kept so UIPointerEndDrag can derive the flick
             // speed from them.
@@ -273,7 +273,7 @@ namespace LanveBex.NekoSelect
 
             foreach (KeyValuePair<string, GameObject> kvp in nekoPrefabDict)
             {
-                GameObject craftBoxGO = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/NekoSelect/CraftBox"));
+                GameObject craftBoxGO = Instantiate(Resources.Load<GameObject>("Prefabs/NekoSelect/CraftBox"));
                 craftBoxGO.transform.position = new Vector3(initX, 0, 0);
                 craftBoxGO.transform.SetParent(components.NekoGroupGO.transform, false);
                 craftBoxGOList.Add(craftBoxGO);
@@ -351,8 +351,8 @@ namespace LanveBex.NekoSelect
             if (newPosX > 0f) {
                 inertiaMoveEnd(0f);
                 return;
-            } else if (newPosX < -1.5f * (nekoPrefabDict.Count - 1)) {
-                inertiaMoveEnd(-1.5f * (nekoPrefabDict.Count - 1));
+            } else if (newPosX < -nekoInterval * (nekoPrefabDict.Count - 1)) {
+                inertiaMoveEnd(-nekoInterval * (nekoPrefabDict.Count - 1));
                 return;
             }
 
@@ -376,9 +376,9 @@ namespace LanveBex.NekoSelect
                 }
             }
 
-            Vector3 tmp = components.NekoGroupGO.transform.position;
-            tmp.x = newPosX;
-            components.NekoGroupGO.transform.position = tmp;
+            Vector3 groupPos = components.NekoGroupGO.transform.position;
+            groupPos.x = newPosX;
+            components.NekoGroupGO.transform.position = groupPos;
 
             // Each frame the speed falls by 5 percent, but never below 0.09, so the glide always
             // ends on a slot or at an end of the row.
@@ -390,9 +390,9 @@ namespace LanveBex.NekoSelect
             }
         }
         private void inertiaMoveEnd(float x) {
-            Vector3 tmp = components.NekoGroupGO.transform.position;
-            tmp.x = x;
-            components.NekoGroupGO.transform.position = tmp;
+            Vector3 groupPos = components.NekoGroupGO.transform.position;
+            groupPos.x = x;
+            components.NekoGroupGO.transform.position = groupPos;
 
             inertiaMoveX = 0f;
             inertiaMoving = false;
@@ -434,8 +434,7 @@ namespace LanveBex.NekoSelect
                     purchasedNekoCount++;
                 }
             }
-            string card = string.Format("{0:D2}/{1:D2}", purchasedNekoCount, nekoPrefabDict.Count);
-            components.NekoCountTextGO.GetComponent<Text>().text = card;
+            components.NekoCountTextGO.GetComponent<Text>().text = string.Format("{0:D2}/{1:D2}", purchasedNekoCount, nekoPrefabDict.Count);
         }
 
         private void selectNekoKeyValue(int idx, Neko neko = null) {
@@ -450,7 +449,7 @@ namespace LanveBex.NekoSelect
             // slot spacing.
             nekoGO.transform.localScale = Vector3.one * nekoInterval;
             if (neko.NekoEnabled) {
-                nekoGO.GetComponent<Neko>().Run(false);
+                neko.Run(false);
             }
             craftBoxGOList[idx].transform.localScale = craftBoxScale * nekoInterval;
             initButton();
@@ -461,7 +460,7 @@ namespace LanveBex.NekoSelect
             if (neko.NekoEnabled) {
                 nekoGO.transform.localRotation = Quaternion.Euler( new Vector3( 0, 180, 0 ) );
             }
-            nekoGO.GetComponent<Neko>().Stop();
+            neko.Stop();
 
             craftBoxGOList[idx].transform.localScale = craftBoxScale;
 

@@ -53,10 +53,6 @@ namespace LanveBex.StageSelect {
         int page;
         int maxPage;
         int maxStage;
-        /// <summary>
-        /// Must stay equal to amount in initButtons, or the page count and the buttons shown per
-        /// page drift apart.
-        /// </summary>
         int stagePerPage = 30;
 
         void Awake() {
@@ -151,11 +147,9 @@ namespace LanveBex.StageSelect {
         }
 
         void initButtons() {
-            // 5 buttons across and 6 down. The width uses row (5) and the height uses col (6),
-            // matching i % 5 below.
-            int amount = 30;
-            int col = 6;
-            int row = 5;
+            // 5 buttons across and 6 down.
+            int rows = 6;
+            int columns = 5;
             float spacing = 20f;
 
             GameObject parent = components.ButtonsPanelGO;
@@ -174,15 +168,15 @@ namespace LanveBex.StageSelect {
 
             // hh and hv are the margins that centre the grid. E.g. a 700-wide panel with w=100
             // gives (700 - (500 + 80)) / 2 = 60.
-            float hh = (parentRectTrans.rect.width - ((w * row) + (spacing * (row - 1)))) / 2;
-            float hv = (parentRectTrans.rect.height - ((w * col) + (spacing * (col - 1)))) / 2;
+            float hh = (parentRectTrans.rect.width - ((w * columns) + (spacing * (columns - 1)))) / 2;
+            float hv = (parentRectTrans.rect.height - ((w * rows) + (spacing * (rows - 1)))) / 2;
             float x;
             float y;
             GameObject button;
 
-            for (var i = 0; i < amount; i++) {
+            for (var i = 0; i < stagePerPage; i++) {
                 // Global index for this page; on page 2, i=0 gives stage 31.
-                int buttonNo = i + (amount * (page - 1));
+                int buttonNo = i + (stagePerPage * (page - 1));
                 int stageNum = buttonNo + 1;
 
                 // The last page stops early once the stage count runs out.
@@ -190,10 +184,10 @@ namespace LanveBex.StageSelect {
                     break;
                 }
 
-                x = parentRectTrans.rect.xMin + ((w + spacing) * Mathf.FloorToInt(i % 5))
+                x = parentRectTrans.rect.xMin + ((w + spacing) * (i % columns))
                     + (w / 2) + hh;
 
-                y = parentRectTrans.rect.yMax - ((w + spacing) * Mathf.Floor(i / 5))
+                y = parentRectTrans.rect.yMax - ((w + spacing) * (i / columns))
                     - (w / 2) - hv;
 
                 button = Instantiate(prefab, new Vector3(x, y, 0), Quaternion.identity) as GameObject;
