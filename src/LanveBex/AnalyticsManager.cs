@@ -123,8 +123,7 @@ namespace LanveBex
 		/// </summary>
 		public static void AllClear (int stageCount){
 			// D4 pads to four digits, unlike the stage events: 50 becomes "0050".
-			string stage = $"{stageCount:D4}";
-			logEvent ("AllClear", stage);
+			logEvent ("AllClear", $"{stageCount:D4}");
 		}
 
 		/// <summary>
@@ -147,7 +146,7 @@ namespace LanveBex
 			logEvent ("AdEvent", "Rectangle", adEvent.ToString ());
 		}
 
-		public static void BannerAdEent (BannerAdEvents adEvent){
+		public static void BannerAdEvent (BannerAdEvents adEvent){
 			logEvent ("AdEvent", "Banner", adEvent.ToString());
 		}
 

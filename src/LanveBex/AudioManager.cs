@@ -79,10 +79,10 @@ namespace LanveBex {
         public void PlayBGM(BGM bgm) {
             switch (bgm) {
             case BGM.Game:
-                // Integer Random.Range excludes the max, so num is 0 to 4 for five tracks; game
-                // BGM is loaded from Resources on every call, unlike the cached SE clips.
-                int num = UnityEngine.Random.Range(0, BGMGames.Length);
-                this.audioSources.BGM.clip = Resources.Load<AudioClip> (BGMGames[num]);
+                // Integer Random.Range excludes the max, so trackIndex is 0 to 4 for five tracks;
+                // game BGM is loaded from Resources on every call, unlike the cached SE clips.
+                int trackIndex = UnityEngine.Random.Range(0, BGMGames.Length);
+                this.audioSources.BGM.clip = Resources.Load<AudioClip> (BGMGames[trackIndex]);
                 break;
             case BGM.Menu:
 				this.audioSources.BGM.clip = Resources.Load<AudioClip> ("Sounds/BGM/Menu");
@@ -112,8 +112,8 @@ namespace LanveBex {
             case BGM.Game:
                 // The random pick can differ from PlayBGM(BGM.Game), so pass the returned clip to
                 // PlayBGM(AudioClip) to play it.
-                int num = UnityEngine.Random.Range(0, BGMGames.Length);
-                bgmClip = Resources.Load<AudioClip> (BGMGames[num]);
+                int trackIndex = UnityEngine.Random.Range(0, BGMGames.Length);
+                bgmClip = Resources.Load<AudioClip> (BGMGames[trackIndex]);
                 break;
             case BGM.Menu:
 				bgmClip = Resources.Load<AudioClip> ("Sounds/BGM/Menu");

@@ -105,15 +105,15 @@ namespace LanveBex
 				}
 			} else {
 				// 失敗数報告
-				int failedCount = StageDataManager.Instance.GetFailedStageCount ();
+				int failedCount = StageDataManager.Instance.GetTotalFailCount ();
 				if (failedCount > 0) {
 					ReportScore (LeaderBoards.Failed, failedCount);
 				}
 			}
 			// コイン数報告
-			int getCoin = StageDataManager.Instance.GetTotalGainCoin ();
-			if (getCoin > 0) {
-				ReportScore (LeaderBoards.AcquiredCoin, getCoin);
+			int totalGainCoin = StageDataManager.Instance.GetTotalGainCoin ();
+			if (totalGainCoin > 0) {
+				ReportScore (LeaderBoards.AcquiredCoin, totalGainCoin);
 			}
 		}
 
@@ -166,7 +166,7 @@ namespace LanveBex
 			
 			Dictionary<AchievementType, int> achivementKeyValues = new Dictionary<AchievementType, int> () {
 						{ AchievementType.ClearedStage, StageDataManager.Instance.GetClearedStageCount () },
-						{ AchievementType.Failed, StageDataManager.Instance.GetFailedStageCount () },
+						{ AchievementType.Failed, StageDataManager.Instance.GetTotalFailCount () },
 						{ AchievementType.AcquiredCoin, StageDataManager.Instance.GetTotalGainCoin () },
 					};
 			

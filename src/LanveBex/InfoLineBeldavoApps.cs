@@ -9,10 +9,10 @@ namespace LanveBex {
 			if ( Properties.GetData<bool> ( new string[] { "line_info", "own_apps", "enable" } ) == false ) {
 				return false;
 			}
-			int intervalStage = (int)Properties.GetData<long>( new string[] {"line_info", "own_apps", "interval_count" } );
+			int intervalCount = (int)Properties.GetData<long>( new string[] {"line_info", "own_apps", "interval_count" } );
 			// The static count lasts across result screens, so this shows once every
 			// interval_count results; at 3 it shows on results 3, 6, 9.
-			if ( (++count) < intervalStage ) {
+			if ( (++count) < intervalCount ) {
 				return false;
 			}
 			AnalyticsManager.ShowInfoLine ( AnalyticsManager.InfoLineTypes.OwnApps );

@@ -20,9 +20,9 @@ namespace LanveBex {
 				return false;
 			}
 			// 同じバージョンでレビュー済みの場合、誘導しない
-			string reviewedVerion = DataSerializer.GetData<string>( DataKeys.ReviewVersion.ToString(), "0" );
+			string reviewedVersion = DataSerializer.GetData<string>( DataKeys.ReviewVersion.ToString(), "0" );
 			// A review at this version name suppresses the line until the version changes.
-			if ( reviewedVerion == BundleVersionPlugin.GetVersionName() ) {
+			if ( reviewedVersion == BundleVersionPlugin.GetVersionName() ) {
 				return false;
 			}
 			// Counted before the stage check, so early stages still advance the interval.

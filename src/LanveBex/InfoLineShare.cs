@@ -16,9 +16,9 @@ namespace LanveBex {
 				// ツイートできない
 				return false;
 			}
-			int intervalStage = (int)Properties.GetData<long>( new string[] {"line_info", "tweet", "interval_count" } );
+			int intervalCount = (int)Properties.GetData<long>( new string[] {"line_info", "tweet", "interval_count" } );
 			// Static counter, so the share line shows on every interval_count-th eligible result.
-			if ( (++count) < intervalStage ) {
+			if ( (++count) < intervalCount ) {
 				return false;
 			}
 

@@ -105,11 +105,11 @@ namespace LanveBex
 			
 			if (data is Dictionary<string, object>) {
 				
-				var d = (Dictionary<string, object>)data;
+				var entry = (Dictionary<string, object>)data;
 				
-				var text = (string)d ["text"];
+				var text = (string)entry ["text"];
 				// MiniJSON yields numbers as long or double, so a direct int cast would fail.
-				var size = Convert.ToInt32 (d ["size"]);
+				var size = Convert.ToInt32 (entry ["size"]);
 				
 				return new Text (text, size);
 				

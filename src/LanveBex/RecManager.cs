@@ -64,18 +64,18 @@ namespace LanveBex
 		}
 
 		/// <summary>
-		/// Posts the last capture under p.recId. Without a name set in this run, the saved one is
-		/// used.
+		/// Posts the last capture under postParams.recId. Without a name set in this run, the saved
+		/// one is used.
 		/// </summary>
-		public void PresentPost (RecPostParams p)
+		public void PresentPost (RecPostParams postParams)
 		{
-			if (p == null) {
+			if (postParams == null) {
 				return;
 			}
 			var name = playerName ?? DataSerializer.GetData<string> (DataKeys.RecPostName.ToString ());
-			Recorder.Post (p.recId, name, p.title, p.message, p.score, success => {
+			Recorder.Post (postParams.recId, name, postParams.title, postParams.message, postParams.score, success => {
 				if (success) {
-					AnalyticsManager.PostRec (p.recId, (int)p.score);
+					AnalyticsManager.PostRec (postParams.recId, (int)postParams.score);
 				}
 			});
 		}

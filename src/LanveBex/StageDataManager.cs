@@ -170,7 +170,7 @@ namespace LanveBex
         {
             // The total failure count is read and rewritten before the per-stage count. Both are
             // saved before the Game Center calls.
-            DataSerializer.SetData(DataKeys.TotalFailCount.ToString(), GetFailedStageCount() + 1);
+            DataSerializer.SetData(DataKeys.TotalFailCount.ToString(), GetTotalFailCount() + 1);
             var stageFailCountDict = DataSerializer.GetData<Dictionary<int, int>>(DataKeys.StageFailCount.ToString());
             if (stageFailCountDict == null)
             {
@@ -204,15 +204,14 @@ namespace LanveBex
             return 0;
         }
 
-        public int GetFailedStageCount()
+        public int GetTotalFailCount()
         {
             return DataSerializer.GetData(DataKeys.TotalFailCount.ToString(), 0);
         }
 
         public int GetCoin()
         {
-            var coinValue = DataSerializer.GetData(DataKeys.CoinValue.ToString(), 0);
-            return coinValue;
+            return DataSerializer.GetData(DataKeys.CoinValue.ToString(), 0);
         }
 
         public int AddCoin(int coin = 1)
@@ -227,7 +226,7 @@ namespace LanveBex
             total_gain_coin += coin;
             DataSerializer.SetData(DataKeys.TotalGainCoin.ToString(), total_gain_coin);
 
-            refleshCoinText();
+            refreshCoinText();
 
             return coin_value;
         }
@@ -238,36 +237,34 @@ namespace LanveBex
             // The balance has no floor, so a cost above GetCoin leaves it negative.
             coin_value -= coin;
             DataSerializer.SetData(DataKeys.CoinValue.ToString(), coin_value);
-            refleshCoinText();
+            refreshCoinText();
 
             return coin_value;
         }
 
         public int GetTotalGainCoin()
         {
-            var coin_value = DataSerializer.GetData(DataKeys.TotalGainCoin.ToString(), 0);
-            return coin_value;
+            return DataSerializer.GetData(DataKeys.TotalGainCoin.ToString(), 0);
         }
         
         public List<int> GetCampaignStages()
         {
-            var list_stage = new List<int>();
-            var list_obj = Properties.GetData<List<object>>("campaign_stages");
-            foreach (var obj in list_obj)
+            var stages = new List<int>();
+            var stageValues = Properties.GetData<List<object>>("campaign_stages");
+            foreach (var obj in stageValues)
             {
                 // Each element must be a boxed long. Unboxing a boxed long straight to int throws
                 // InvalidCastException, so it is unboxed to long first and then narrowed.
                 var stage = (int) (long) obj;
-                list_stage.Add(stage);
+                stages.Add(stage);
             }
 
-            return list_stage;
+            return stages;
         }
 
         public bool IsCampaignStage(int stage)
         {
-            var list_stage = GetCampaignStages();
-            return list_stage.Contains(stage);
+            return GetCampaignStages().Contains(stage);
         }
         
         public void LoadData(Action<bool> onComplete, bool fromLocalData = false)
@@ -281,9 +278,9 @@ namespace LanveBex
                 return;
             }
 
-            var d = DataDownload.Create(
+            var download = DataDownload.Create(
                 "https://stage-data.example/production/stage_data.dat");
-            d.SetOnLoaded(text =>
+            download.SetOnLoaded(text =>
             {
                 // A null text returns without calling onComplete. A parse or save failure below
                 // does the same.
@@ -331,15 +328,15 @@ namespace LanveBex
         {
             try
             {
-                var c = MiniJSON.Json.Deserialize(dataText) as Dictionary<string, object>;
+                var root = MiniJSON.Json.Deserialize(dataText) as Dictionary<string, object>;
                 var dict = new Dictionary<string, List<List<string>>>();
                 // The JSON must be an object of arrays of arrays. Any other shape makes a cast
                 // null, the loop throws, and the catch turns that into a null result.
-                foreach (var kv in c)
+                foreach (var kv in root)
                 {
-                    var l = kv.Value as List<object>;
+                    var stageFloors = kv.Value as List<object>;
                     var stageData = new List<List<string>>();
-                    foreach (var objFloorData in l)
+                    foreach (var objFloorData in stageFloors)
                     {
                         var floorData = objFloorData as List<object>;
                         var row = new List<string>();
@@ -365,7 +362,7 @@ namespace LanveBex
             return null;
         }
 
-        private void refleshCoinText()
+        private void refreshCoinText()
         {
             // If no object carries the CoinText tag, the update is skipped. Only the first object
             // found is refreshed.

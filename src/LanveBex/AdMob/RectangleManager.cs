@@ -73,15 +73,15 @@ namespace LanveBex.AdMob
 		/// </summary>
 		public AdMargin GetAdMargin ()
 		{
-			var APP_PREF_X = 1440f;
+			var referenceHeight = 1440f;
 			// On screens narrower than 2:3 the reference height is taken from a 960 width instead;
 			// e.g. 750x1334 gives about 1707.5.
 			if (0.6666667f > UnityEngine.Screen.width * 1.0f / UnityEngine.Screen.height)
 			{
-				APP_PREF_X = 960.0f / UnityEngine.Screen.width * UnityEngine.Screen.height;
+				referenceHeight = 960.0f / UnityEngine.Screen.width * UnityEngine.Screen.height;
 			}
 
-			return new AdMargin(0, 0, 0, Mathf.RoundToInt(277f / APP_PREF_X * DisplaySizePlugin.Height));
+			return new AdMargin(0, 0, 0, Mathf.RoundToInt(277f / referenceHeight * DisplaySizePlugin.Height));
 		}
         #region private
 

@@ -42,7 +42,7 @@ namespace LanveBex.Aid
 		public void Load ()
 		{
 			// The object name passed here must match the receiver created in the constructor.
-			AidPlugin.StartLoading (AidAdType.Text, gameObjectName);
+			AidPlugin.StartLoading (adType, gameObjectName);
 		}
 
 		/// <summary>

@@ -11,8 +11,8 @@ namespace LanveBex.Nend
 		public BannerManager ()
 		{
 			// バナー広告
-			GameObject obj = Resources.Load<GameObject> ("Prefabs/Nend/NendAdBanner");
-			NendAdBanner banner = obj.GetComponent<NendAdBanner> ();
+			GameObject bannerPrefab = Resources.Load<GameObject> ("Prefabs/Nend/NendAdBanner");
+			NendAdBanner banner = bannerPrefab.GetComponent<NendAdBanner> ();
 			
 			// iOS認証IDをセット
 			var iosAccount = Properties.GetData <string> ("adids", "banner", "ios")
@@ -26,7 +26,7 @@ namespace LanveBex.Nend
 			banner.account.android.apiKey = androidAccount [0];
 			banner.account.android.spotID = int.Parse (androidAccount [1]);
 
-			GameObject instance = Object.Instantiate (obj) as GameObject;
+			GameObject instance = Object.Instantiate (bannerPrefab);
 			nendAdBanner = instance.GetComponent<NendAdBanner> ();
 			setCallback ();
 
@@ -36,18 +36,18 @@ namespace LanveBex.Nend
 		{
 
 			nendAdBanner.AdLoaded += (sender, e) => {
-				AnalyticsManager.BannerAdEent(AnalyticsManager.BannerAdEvents.Loaded);
+				AnalyticsManager.BannerAdEvent(AnalyticsManager.BannerAdEvents.Loaded);
 			};
 			
 			nendAdBanner.AdReceived += (sender, e) => {
 			};
 
 			nendAdBanner.AdFailedToReceive += (sender, e) => {
-				AnalyticsManager.BannerAdEent(AnalyticsManager.BannerAdEvents.FailedToLoad);
+				AnalyticsManager.BannerAdEvent(AnalyticsManager.BannerAdEvents.FailedToLoad);
 			};
 
 			nendAdBanner.AdClicked += (sender, e) => {
-				AnalyticsManager.BannerAdEent(AnalyticsManager.BannerAdEvents.LeavingApplication);
+				AnalyticsManager.BannerAdEvent(AnalyticsManager.BannerAdEvents.LeavingApplication);
 			};
 
 			nendAdBanner.AdBacked += (sender, e) => {
