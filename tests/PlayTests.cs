@@ -73,8 +73,8 @@ namespace Tests
 			Assert.Contains ("[Rec] capture paused", paused);
 			Assert.Contains ("[Audio] BGM pause", paused);
 			Assert.Contains ("Game_Pause", paused);
-			var at = paused.After ("cat Default at").Split ('\n') [0];
-			Assert.Contains (at, paused.After ("> wait 2"));
+			var catPosition = paused.After ("cat Default at").Split ('\n') [0];
+			Assert.Contains (catPosition, paused.After ("> wait 2"));
 			Assert.Contains ("[Scene] unload Game_Pause", output.After ("> back"));
 			Assert.Contains ("[Scene] load Game_Pause", output.After ("> pause"));
 			Assert.DoesNotContain ("Game_Pause", output.After ("> click ResumeButton").After ("[Screen]"));

@@ -81,9 +81,9 @@ namespace DataServer
 					string[] parts = requestLine.Split (' ');
 					string method = parts [0];
 					string path = parts.Length > 1 ? parts [1] : "/";
-					int q = path.IndexOf ('?');
-					if (q >= 0) {
-						path = path.Substring (0, q);
+					int queryStart = path.IndexOf ('?');
+					if (queryStart >= 0) {
+						path = path.Substring (0, queryStart);
 					}
 
 					// GET と HEAD のみ。それ以外と未知のパスは 404

@@ -331,9 +331,9 @@ namespace UnityEngine
 			}
 			foreach (var c in source.components) {
 				if (!(c is Transform)) {
-					var nc = (Component)Activator.CreateInstance (c.GetType (), true);
-					copy.Attach (nc);
-					map [c] = nc;
+					var componentCopy = (Component)Activator.CreateInstance (c.GetType (), true);
+					copy.Attach (componentCopy);
+					map [c] = componentCopy;
 				}
 			}
 			return copy;

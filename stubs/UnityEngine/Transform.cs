@@ -102,8 +102,8 @@ namespace UnityEngine
 			if (worldPositionStays) {
 				position = worldPosition;
 				rotation = worldRotation;
-				var ps = p == null ? Vector3.one : p.lossyScale;
-				localScale = new Vector3 (worldScale.x / ps.x, worldScale.y / ps.y, worldScale.z / ps.z);
+				var parentScale = p == null ? Vector3.one : p.lossyScale;
+				localScale = new Vector3 (worldScale.x / parentScale.x, worldScale.y / parentScale.y, worldScale.z / parentScale.z);
 			}
 		}
 
